@@ -12,7 +12,6 @@ using System.Windows.Threading;
 using System.Xml.XPath;
 using System.Security.Cryptography;
 
-using SetUp.Native;
 using SetUp.Utils;
 using SetUp.ViewModel;
 using SetUp.Commands;

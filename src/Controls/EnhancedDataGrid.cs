@@ -6,7 +6,7 @@ using System.Windows;
 using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
-using Microsoft.Windows.Controls;
+using System.Windows.Controls;
 using SetUp.ViewModel;
 using SetUp.Utils;
 

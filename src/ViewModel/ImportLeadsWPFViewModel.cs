@@ -5,7 +5,6 @@ using System.Collections.ObjectModel ;
 using System.Runtime.CompilerServices;
 using System.Windows.Controls;
 using System.Windows;
-using ManagedCommon.BusienssObjects;
 
 using SetUp.Commands;
 using LeadCenter.Model;

@@ -1,5 +1,4 @@
 using System;
-using ManagedCommon.BusienssObjects ;
 
 namespace SetUp.ViewModel
 {

@@ -16,14 +16,11 @@ using DevDefined.OAuth.Framework;
 using System.Windows.Interop;
 using ManagedCommon.Utils.Tracing;
 using comnMang = ManagedCommon;
-using SetUp.Model;
 using System.Threading;
 using System.Windows.Threading;
 
 namespace SetUp.Windows
 {
-    public delegate void btn_Back_ScreenChanged(object sender, EventArgs e);
-    public delegate void btn_Next_ScreenChanged(object sender, EventArgs e);
     public partial class DetailScreen : UserControl
     {
         #region Private Member Variables

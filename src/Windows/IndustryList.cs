@@ -6,12 +6,9 @@ using System.Windows.Controls;
 using System.Xml;
 using System.Windows.Input;
 using SetUp.Utils;
-using SetUp.Utils.Helpers;
 using System.Data;
 using SetUp.ViewModel;
 using System.Windows.Data;
-using System.Windows.Controls.DataVisualization;
-using System.Windows.Controls.DataVisualization.Charting;
 using System.Diagnostics;
 using System.Windows.Media.Animation;
 

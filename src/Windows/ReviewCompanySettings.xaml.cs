@@ -13,7 +13,6 @@ using System.Xml;
 using System.Data;
 using System.Diagnostics;
 using System.Windows.Controls.Primitives;
-using Manage.ViewModel.Sale;
 using System.Windows.Media.Animation;
 using System.Resources;
 

@@ -4,8 +4,6 @@ using System.Windows.Forms;
 using SetUp.Utils;
 using ManagedCommon.Utils.Tracing;
 using SetUp.ViewModel;
-using Manage.Utils;
-using Manage.ViewModel.Sale;
 using System.Windows.Threading;
 
 namespace SetUp.Windows

@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using SetUp.Utils;
 using SetUp.ViewModel;
-using Microsoft.Windows.Controls;
 using SetUp.Windows.ImportContacts;
 using SetUp.Windows;
 using System.Xml.Serialization;

@@ -5,7 +5,6 @@ using System.Windows.Media.Animation;
 using SetUp.ViewModel;
 using SetUp.Utils;
 using System.Windows.Automation;
-using Microsoft.Windows.Controls;
 using SetUp.Windows.ImportItems;
 using SetUp.Commands;
 

@@ -3,10 +3,8 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using SetUp.Utils;
-using SetUp.DAL;
 using SetUp.Windows.ImportLeads;
 using LeadCenter.Model;
-using SetUp.Rules;
 using SetUp.ViewModel;
 using ManagedCommon;
 

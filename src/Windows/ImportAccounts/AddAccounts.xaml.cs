@@ -9,7 +9,6 @@ using SetUp.Utils;
 using System.Windows.Threading;
 
 using SetUp.ViewModel;
-using Microsoft.Windows.Controls;
 using System.Linq;
 using System.IO;
 using System.Xml;
@@ -17,10 +16,10 @@ using System.Xml.Serialization;
 using ManagedCommon.Utils.Tracing;
 using SetUp.Resources;
 using SetUp.Controls;
-using DataGridRow = Microsoft.Windows.Controls.DataGridRow;
-using DataGridCell = Microsoft.Windows.Controls.DataGridCell;
-using DataGridRowEditEndingEventArgs = Microsoft.Windows.Controls.DataGridRowEditEndingEventArgs;
-using DataGridCellEditEndingEventArgs = Microsoft.Windows.Controls.DataGridCellEditEndingEventArgs;
+using DataGridRow = System.Windows.Controls.DataGridRow;
+using DataGridCell = System.Windows.Controls.DataGridCell;
+using DataGridRowEditEndingEventArgs = System.Windows.Controls.DataGridRowEditEndingEventArgs;
+using DataGridCellEditEndingEventArgs = System.Windows.Controls.DataGridCellEditEndingEventArgs;
 
 namespace SetUp.Windows.ImportAccounts
 {

@@ -10,7 +10,6 @@ using System.Windows.Threading;
 
 using SetUp.ViewModel;
 using SetUp.Utils;
-using ManagedCommon.Utils.Service;
 using ManagedCommon.Utils;
 using ManagedCommon.Utils.Tracing;
 using Redemption;

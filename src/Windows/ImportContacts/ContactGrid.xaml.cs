@@ -41,7 +41,7 @@ namespace SetUp.Windows.ImportContacts
         private void RadioButton_Click(object sender, RoutedEventArgs e)
         {
             RadioButton checkedButton = sender as RadioButton;
-            var row = WPFVisualTreeHelper.FindVisualParent<Microsoft.Windows.Controls.DataGridRow>(checkedButton);
+            var row = WPFVisualTreeHelper.FindVisualParent<System.Windows.Controls.DataGridRow>(checkedButton);
 
             int currentIndex = row.GetIndex();
             int previousIndex = dataGridContacts.SelectedIndex;
@@ -55,7 +55,7 @@ namespace SetUp.Windows.ImportContacts
                         // ContainerFromIndex returns null for a row with no generated container,
                         // such as one scrolled out of view. The catch logs that case instead of
                         // failing the click.
-                        Microsoft.Windows.Controls.DataGridRow previousRow = (Microsoft.Windows.Controls.DataGridRow)dataGridContacts.ItemContainerGenerator.ContainerFromIndex(previousIndex);
+                        System.Windows.Controls.DataGridRow previousRow = (System.Windows.Controls.DataGridRow)dataGridContacts.ItemContainerGenerator.ContainerFromIndex(previousIndex);
                         previousRow.IsSelected = false;
                     }
                 }

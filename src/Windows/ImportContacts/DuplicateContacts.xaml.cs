@@ -27,12 +27,12 @@ namespace SetUp.Windows.ImportContacts
             {
                 return _duplicateType;
             }
-            // Any value other than DuplicateName gets the "already in" wording. The text blocks
+            // Any value other than FromSource gets the "already in" wording. The text blocks
             // must exist, so set this after construction.
             set
             {
                 _duplicateType = value;
-                if (value == DuplicateType.DuplicateName)
+                if (value == DuplicateType.FromSource)
                 {
                     HeaderText.Text = "These contacts have duplicate names";
                     SubHeaderText.Text = "Each name needs to be unique. To keep a name more than once, you’ll need to vary it slightly. E.g: Alex Sample_C  (for customer)  and Alex Sample_S  (for supplier). ";
@@ -111,8 +111,8 @@ namespace SetUp.Windows.ImportContacts
         {
             // Rows are found through the visual tree by index, so the DataGrid must already have
             // generated them. This is why the update runs from Loaded.
-            var dataGrid = WPFVisualTreeHelper.GetVisualChild<Microsoft.Windows.Controls.DataGrid>(this);
-            Microsoft.Windows.Controls.DataGridRow mydatagridrow = WPFVisualTreeHelper.GetRow(dataGrid, row);
+            var dataGrid = WPFVisualTreeHelper.GetVisualChild<System.Windows.Controls.DataGrid>(this);
+            System.Windows.Controls.DataGridRow mydatagridrow = WPFVisualTreeHelper.GetRow(dataGrid, row);
             mydatagridrow.BorderBrush  = (new BrushConverter().ConvertFromString("#5E7ECC")) as SolidColorBrush;
             mydatagridrow.BorderThickness = new Thickness(0,0,0,2);
         }
@@ -120,8 +120,8 @@ namespace SetUp.Windows.ImportContacts
         // unsetting the bottom border of the Datagrid row 
         private void ResetBorderBrush(int row)
         {
-            var dataGrid = WPFVisualTreeHelper.GetVisualChild<Microsoft.Windows.Controls.DataGrid>(this);
-            Microsoft.Windows.Controls.DataGridRow mydatagridrow = WPFVisualTreeHelper.GetRow(dataGrid, row);
+            var dataGrid = WPFVisualTreeHelper.GetVisualChild<System.Windows.Controls.DataGrid>(this);
+            System.Windows.Controls.DataGridRow mydatagridrow = WPFVisualTreeHelper.GetRow(dataGrid, row);
             mydatagridrow.BorderThickness = new Thickness(0, 0, 0, 0);
         }
 
@@ -177,7 +177,7 @@ namespace SetUp.Windows.ImportContacts
         // remove contacts without a name and combine the remaining duplicate contacts if the window is visible
         private void resolveDuplicates()
         {
-            foreach (Contact dContact in SetUpTasksWPFViewModel.Instance.Contacts)
+            foreach (Contact dContact in SetUpTasksWPFViewModel.Instance.Contacts.ToArray())
             {
                 if (String.IsNullOrEmpty(dContact.Name))
                 {

@@ -10,14 +10,13 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Xml.Serialization;
-using Microsoft.Windows.Controls;
 using SetUp.Controls;
 using SetUp.Utils;
 using SetUp.ViewModel;
 using Application = System.Windows.Application;
-using DataGridColumn = Microsoft.Windows.Controls.DataGridColumn;
-using DataGridRow = Microsoft.Windows.Controls.DataGridRow;
-using DataGridTemplateColumn = Microsoft.Windows.Controls.DataGridTemplateColumn;
+using DataGridColumn = System.Windows.Controls.DataGridColumn;
+using DataGridRow = System.Windows.Controls.DataGridRow;
+using DataGridTemplateColumn = System.Windows.Controls.DataGridTemplateColumn;
 using Label = System.Windows.Controls.Label;
 using Timer = System.Timers.Timer;
 

@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using SetUp.ViewModel;
 using SetUp.Utils;
 using SetUp.Windows.ImportContacts;
-using Microsoft.Windows.Controls;
 using SetUp.Commands;
 
 namespace SetUp.Windows.ImportContacts
@@ -55,7 +54,7 @@ namespace SetUp.Windows.ImportContacts
         {
             // Row 0 and column 4 are fixed positions; if the column order of the contact grid
             // changes, the column index here must change with it.
-            var TheDataGrid = WPFVisualTreeHelper.GetVisualChild<Microsoft.Windows.Controls.DataGrid>(this);
+            var TheDataGrid = WPFVisualTreeHelper.GetVisualChild<System.Windows.Controls.DataGrid>(this);
             var Row = WPFVisualTreeHelper.GetRow(TheDataGrid, 0); //focus on row 0
             Row.IsSelected = true;
             var TheFirstNameCell = WPFVisualTreeHelper.GetCell(TheDataGrid, 0, 4);  //focus on firstname cell.

@@ -6,7 +6,6 @@ using System.Windows.Navigation;
 using System.Windows.Threading;
 using DevDefined.OAuth.Consumer;
 using DevDefined.OAuth.Framework;
-using Microsoft.Windows.Controls;
 
 namespace SetUp.Windows.ImportContacts
 {

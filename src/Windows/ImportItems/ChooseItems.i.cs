@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
-using Microsoft.Windows.Controls;
 using SetUp.Utils;
 
 namespace SetUp.Windows.ImportItems

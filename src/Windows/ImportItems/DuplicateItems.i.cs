@@ -8,11 +8,10 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Threading;
-using Microsoft.Windows.Controls;
 using SetUp.Controls;
 using SetUp.Utils;
-using DataGrid = Microsoft.Windows.Controls.DataGrid;
-using DataGridColumn = Microsoft.Windows.Controls.DataGridColumn;
+using DataGrid = System.Windows.Controls.DataGrid;
+using DataGridColumn = System.Windows.Controls.DataGridColumn;
 
 namespace SetUp.Windows.ImportItems
 {

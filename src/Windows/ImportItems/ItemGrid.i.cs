@@ -10,8 +10,8 @@ using SetUp.Utils;
 using SetUp.ViewModel;
 using Binding=System.Windows.Data.Binding;
 using Timer=System.Timers.Timer;
-using DataGrid=Microsoft.Windows.Controls.DataGrid;
-using DataGridColumn=Microsoft.Windows.Controls.DataGridColumn;
+using DataGrid=System.Windows.Controls.DataGrid;
+using DataGridColumn=System.Windows.Controls.DataGridColumn;
 
 namespace SetUp.Windows.ImportItems
 {

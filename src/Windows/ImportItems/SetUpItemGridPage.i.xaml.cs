@@ -2,11 +2,10 @@ using System.Windows;
 using System.Windows.Controls;
 using SetUp.ViewModel;
 using SetUp.Utils;
-using Microsoft.Windows.Controls;
 using ManagedCommon.Utils.Tracing;
-using DataGrid = Microsoft.Windows.Controls.DataGrid;
-using DataGridRow = Microsoft.Windows.Controls.DataGridRow;
-using DataGridCell = Microsoft.Windows.Controls.DataGridCell;
+using DataGrid = System.Windows.Controls.DataGrid;
+using DataGridRow = System.Windows.Controls.DataGridRow;
+using DataGridCell = System.Windows.Controls.DataGridCell;
 
 namespace SetUp.Windows.ImportItems
 {

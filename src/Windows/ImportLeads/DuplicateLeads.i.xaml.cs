@@ -8,7 +8,6 @@ using SetUp.ViewModel;
 using System.Collections.ObjectModel;
 using System.Linq;
 using SetUp.Utils;
-using Microsoft.Windows.Controls;
 using System.ComponentModel;
 using System.Collections.Generic;
 using LeadCenter.Model;
@@ -105,16 +104,16 @@ namespace SetUp.Windows.ImportLeads
 
         private void SetBorderBrush(int row)
         {
-            Microsoft.Windows.Controls.DataGrid dataGrid = WPFVisualTreeHelper.GetVisualChild<Microsoft.Windows.Controls.DataGrid>(this);
-            Microsoft.Windows.Controls.DataGridRow dataRow = WPFVisualTreeHelper.GetRow(dataGrid, row);
+            System.Windows.Controls.DataGrid dataGrid = WPFVisualTreeHelper.GetVisualChild<System.Windows.Controls.DataGrid>(this);
+            System.Windows.Controls.DataGridRow dataRow = WPFVisualTreeHelper.GetRow(dataGrid, row);
             dataRow.BorderBrush = new BrushConverter().ConvertFromString("#5E7ECC") as SolidColorBrush;
             dataRow.BorderThickness = new Thickness(0, 0, 0, 2);
         }
 
         private void ResetBorderBrush(int row)
         {
-            Microsoft.Windows.Controls.DataGrid dataGrid = WPFVisualTreeHelper.GetVisualChild<Microsoft.Windows.Controls.DataGrid>(this);
-            Microsoft.Windows.Controls.DataGridRow dataRow = WPFVisualTreeHelper.GetRow(dataGrid, row);
+            System.Windows.Controls.DataGrid dataGrid = WPFVisualTreeHelper.GetVisualChild<System.Windows.Controls.DataGrid>(this);
+            System.Windows.Controls.DataGridRow dataRow = WPFVisualTreeHelper.GetRow(dataGrid, row);
             dataRow.BorderThickness = new Thickness(0, 0, 0, 0);
         }
         /// <summary>

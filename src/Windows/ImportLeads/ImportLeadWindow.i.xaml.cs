@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using System.Windows;
-using SetUp.Rules;
 using SetUp.Utils;
 using SetUp.ViewModel;
 using System.Windows.Input;

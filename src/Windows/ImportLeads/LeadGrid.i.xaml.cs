@@ -37,7 +37,7 @@ namespace SetUp.Windows.ImportLeads
             RadioButton thisRadioButton = sender as RadioButton;
 
             //Get the DataGridRow that owns this RadioButton.
-            var thisRow = WPFVisualTreeHelper.FindVisualParent<Microsoft.Windows.Controls.DataGridRow>(thisRadioButton);
+            var thisRow = WPFVisualTreeHelper.FindVisualParent<System.Windows.Controls.DataGridRow>(thisRadioButton);
             var thisRowIndex = thisRow.GetIndex();
             var selectedRow = this.dataGridImportedLeads.SelectedIndex;
 
@@ -45,7 +45,7 @@ namespace SetUp.Windows.ImportLeads
                 thisRow.IsSelected = true;
                 // ContainerFromIndex returns null when SelectedIndex is -1 or the row has no
                 // generated container, hence the null check.
-                var selectedRowManual = (Microsoft.Windows.Controls.DataGridRow)
+                var selectedRowManual = (System.Windows.Controls.DataGridRow)
                     (this.dataGridImportedLeads.ItemContainerGenerator.ContainerFromIndex(selectedRow));
                 if (selectedRowManual != null)
                     selectedRowManual.IsSelected = false;

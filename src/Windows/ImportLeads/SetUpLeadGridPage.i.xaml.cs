@@ -57,7 +57,7 @@ namespace SetUp.Windows.ImportLeads
                 var row0 = WPFVisualTreeHelper.GetRow(datagrid, 0);
                 row0.IsSelected = true;
 
-                Microsoft.Windows.Controls.DataGridCell cell = WPFVisualTreeHelper.GetCell(datagrid, 0, 0);
+                System.Windows.Controls.DataGridCell cell = WPFVisualTreeHelper.GetCell(datagrid, 0, 0);
                 // The cell can be null before row containers are generated; UserControl_Loaded
                 // calls this again once they exist.
                 if (cell != null)

@@ -1,9 +1,0 @@
-namespace SetUp.Windows
-{
-    /// <summary>
-    /// Both delegates match the RoutedEventArgs handler signature, so any Click handler fits
-    /// either.
-    /// </summary>
-    public delegate void btnCreateCompany_ReviewScreenNavigate(object sender, System.Windows.RoutedEventArgs e);
-    public delegate void btnBack_ReviewScreenNavigate(object sender, System.Windows.RoutedEventArgs e);
-}
