@@ -115,6 +115,24 @@ namespace SetUp.Tests
         }
 
         [Fact]
+        public void TheSetupWindowSummaries_CountWhatTheHostHolds()
+        {
+            var vm = SetUpTasksWPFViewModel.Instance;
+            Assert.Equal("", vm.ContactInfoText);
+
+            vm.setContacts(2, 1, 0);
+            vm.setItems(1, 0, 2);
+            vm.setAccounts(0, 2);
+
+            Assert.Equal("You've added 2 customers , and 1 supplier ", vm.ContactInfoText);
+            Assert.Equal("You've added 1 service , and 2 stock parts", vm.ItemInfoText);
+            // only bank accounts are counted
+            Assert.Equal("You've added ", vm.AccountInfoText);
+            vm.setAccounts(1, 0);
+            Assert.Equal("You've added 1 bank account", vm.AccountInfoText);
+        }
+
+        [Fact]
         public void TheXmlHandedToTheHost_CarriesWhatWasTypedIn()
         {
             Contact alex = Customer("Alex:Sample");
