@@ -58,24 +58,29 @@ namespace Redemption
         public string SMTPAddress { get; set; }
     }
 
-    public class RDOStores : IEnumerable
+    /// <summary>A collection of RDO objects, enumerable and counted.</summary>
+    public class RDOCollection<T> : IEnumerable
     {
-        private readonly List<RDOStore> _stores = new List<RDOStore>();
+        private readonly List<T> _items = new List<T>();
 
         public int Count
         {
-            get { return _stores.Count; }
+            get { return _items.Count; }
         }
 
-        public void Add(RDOStore store)
+        public void Add(T item)
         {
-            _stores.Add(store);
+            _items.Add(item);
         }
 
         public IEnumerator GetEnumerator()
         {
-            return _stores.GetEnumerator();
+            return _items.GetEnumerator();
         }
+    }
+
+    public class RDOStores : RDOCollection<RDOStore>
+    {
     }
 
     public class RDOStore
@@ -84,24 +89,8 @@ namespace Redemption
         public RDOFolder IPMRootFolder { get; set; } = new RDOFolder();
     }
 
-    public class RDOFolders : IEnumerable
+    public class RDOFolders : RDOCollection<RDOFolder>
     {
-        private readonly List<RDOFolder> _folders = new List<RDOFolder>();
-
-        public int Count
-        {
-            get { return _folders.Count; }
-        }
-
-        public void Add(RDOFolder folder)
-        {
-            _folders.Add(folder);
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            return _folders.GetEnumerator();
-        }
     }
 
     public class RDOFolder
