@@ -48,6 +48,15 @@ namespace Host
             setup.defaultFilePath = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
             setup.ADRContent = Interview;
 
+            // the user's Outlook profile, for the import from Outlook
+            Redemption.RDOFolder contacts = new Redemption.RDOFolder { Name = "Contacts", DefaultItemType = (int)Microsoft.Office.Interop.Outlook.OlItemType.olContactItem };
+            contacts.Items.Add(new Redemption.RDOContactItem { FullName = "Sam Sample", Email1Address = "sam@example.com" });
+            Redemption.RDOStore mailbox = new Redemption.RDOStore { Name = "Mailbox" };
+            mailbox.IPMRootFolder.Folders.Add(contacts);
+            Redemption.MAPIProfile profile = new Redemption.MAPIProfile();
+            profile.Stores.Add(mailbox);
+            Microsoft.Office.Interop.Outlook.ApplicationClass.MAPIProfile = profile;
+
             Application application = new Application();
             application.ShutdownMode = ShutdownMode.OnExplicitShutdown;
             Window shown;
