@@ -234,7 +234,7 @@ namespace DevDefined.OAuth.Consumer
             // RFC 5849 3.4.1: the method, the base URL and the sorted, encoded parameters.
             var uri = new Uri(url);
             var parameters = new List<KeyValuePair<string, string>>(oauth);
-            parameters.AddRange(ParseForm(uri.Query.TrimStart('?')).Select(p => p));
+            parameters.AddRange(ParseForm(uri.Query.TrimStart('?')));
             string normalized = string.Join("&", parameters
                 .Select(p => new KeyValuePair<string, string>(Encode(p.Key), Encode(p.Value)))
                 .OrderBy(p => p.Key, StringComparer.Ordinal).ThenBy(p => p.Value, StringComparer.Ordinal)
