@@ -9,7 +9,7 @@ namespace SetUp.Resources {
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "2.0.0.0")]
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
-    internal class Resource {
+    public class Resource {
         
         private static global::System.Resources.ResourceManager resourceMan;
         
@@ -23,7 +23,7 @@ namespace SetUp.Resources {
         ///   Returns the cached ResourceManager instance used by this class.
         /// </summary>
         [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
-        internal static global::System.Resources.ResourceManager ResourceManager {
+        public static global::System.Resources.ResourceManager ResourceManager {
             get {
                 if (object.ReferenceEquals(resourceMan, null)) {
                     global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("SetUp.Resources.Resource", typeof(Resource).Assembly);
@@ -38,7 +38,7 @@ namespace SetUp.Resources {
         ///   resource lookups using this strongly typed resource class.
         /// </summary>
         [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
-        internal static global::System.Globalization.CultureInfo Culture {
+        public static global::System.Globalization.CultureInfo Culture {
             get {
                 return resourceCulture;
             }
@@ -50,7 +50,7 @@ namespace SetUp.Resources {
         /// <summary>
         ///   Looks up a localized string similar to Product/Service.
         /// </summary>
-        internal static string DGAccntNameHeader {
+        public static string DGAccntNameHeader {
             get {
                 return ResourceManager.GetString("DGAccntNameHeader", resourceCulture);
             }
@@ -59,7 +59,7 @@ namespace SetUp.Resources {
         /// <summary>
         ///   Looks up a localized string similar to Name of Person.
         /// </summary>
-        internal static string DGContactNameHeader {
+        public static string DGContactNameHeader {
             get {
                 return ResourceManager.GetString("DGContactNameHeader", resourceCulture);
             }
@@ -68,7 +68,7 @@ namespace SetUp.Resources {
         /// <summary>
         ///   Looks up a localized string similar to Item Cost.
         /// </summary>
-        internal static string DGItemCostHeader {
+        public static string DGItemCostHeader {
             get {
                 return ResourceManager.GetString("DGItemCostHeader", resourceCulture);
             }
@@ -77,7 +77,7 @@ namespace SetUp.Resources {
         /// <summary>
         ///   Looks up a localized string similar to Item/Service.
         /// </summary>
-        internal static string DGItemNameHeader {
+        public static string DGItemNameHeader {
             get {
                 return ResourceManager.GetString("DGItemNameHeader", resourceCulture);
             }
@@ -86,7 +86,7 @@ namespace SetUp.Resources {
         /// <summary>
         ///   Looks up a localized string similar to Quantity On Hand.
         /// </summary>
-        internal static string DGItemOnHandHeader {
+        public static string DGItemOnHandHeader {
             get {
                 return ResourceManager.GetString("DGItemOnHandHeader", resourceCulture);
             }
@@ -95,7 +95,7 @@ namespace SetUp.Resources {
         /// <summary>
         ///   Looks up a localized string similar to Open Balance.
         /// </summary>
-        internal static string DGOpenBalHeader {
+        public static string DGOpenBalHeader {
             get {
                 return ResourceManager.GetString("DGOpenBalHeader", resourceCulture);
             }
@@ -104,7 +104,7 @@ namespace SetUp.Resources {
         /// <summary>
         ///   Looks up a localized string similar to Multiple entries for accounts.
         /// </summary>
-        internal static string errMsgAccntNameDup {
+        public static string errMsgAccntNameDup {
             get {
                 return ResourceManager.GetString("errMsgAccntNameDup", resourceCulture);
             }
@@ -113,7 +113,7 @@ namespace SetUp.Resources {
         /// <summary>
         ///   Looks up a localized string similar to An account with this name &apos;{0}&apos; already exists in QuickBooks..
         /// </summary>
-        internal static string errMsgAccntNameExistsInQB {
+        public static string errMsgAccntNameExistsInQB {
             get {
                 return ResourceManager.GetString("errMsgAccntNameExistsInQB", resourceCulture);
             }
@@ -122,7 +122,7 @@ namespace SetUp.Resources {
         /// <summary>
         ///   Looks up a localized string similar to &quot;Accounts must contain data in the Account/Service and Open Balance Date fields, or this row will be ignored.&quot;.
         /// </summary>
-        internal static string errMsgAccntNameIsNull {
+        public static string errMsgAccntNameIsNull {
             get {
                 return ResourceManager.GetString("errMsgAccntNameIsNull", resourceCulture);
             }
@@ -131,7 +131,7 @@ namespace SetUp.Resources {
         /// <summary>
         ///   Looks up a localized string similar to &apos;{0}&apos;: Account Open Balance ({1}) must be in correct date format.
         /// </summary>
-        internal static string errMsgAccntOpenBalFormat {
+        public static string errMsgAccntOpenBalFormat {
             get {
                 return ResourceManager.GetString("errMsgAccntOpenBalFormat", resourceCulture);
             }
@@ -140,7 +140,7 @@ namespace SetUp.Resources {
         /// <summary>
         ///   Looks up a localized string similar to Account [&apos;{0}&apos;] with opening balance of Zero Dollar ({1}) date will be ignored. To create account without opening balance make Your Start Date within the month and leave date text box empty to create account with empty opening balance..
         /// </summary>
-        internal static string errMsgAccntOpenBalFormat0 {
+        public static string errMsgAccntOpenBalFormat0 {
             get {
                 return ResourceManager.GetString("errMsgAccntOpenBalFormat0", resourceCulture);
             }
@@ -149,7 +149,7 @@ namespace SetUp.Resources {
         /// <summary>
         ///   Looks up a localized string similar to &quot;Opening Balance is business totals as of the date you&apos;ve specified above. QuickBooks will credit the balance to a new account called Opening Balance Equity.&quot;.
         /// </summary>
-        internal static string OpeningBalanceExplanationText {
+        public static string OpeningBalanceExplanationText {
             get {
                 return ResourceManager.GetString("OpeningBalanceExplanationText", resourceCulture);
             }

@@ -53,7 +53,9 @@ namespace SetUp.Windows.ImportContacts
         public void SetFocusToFirstNameCell()
         {
             // Row 0 and column 4 are fixed positions; if the column order of the contact grid
-            // changes, the column index here must change with it.
+            // changes, the column index here must change with it. A page collapsed since it was
+            // created has no template until it is laid out, so it is laid out first.
+            this.UpdateLayout();
             var TheDataGrid = WPFVisualTreeHelper.GetVisualChild<System.Windows.Controls.DataGrid>(this);
             var Row = WPFVisualTreeHelper.GetRow(TheDataGrid, 0); //focus on row 0
             Row.IsSelected = true;

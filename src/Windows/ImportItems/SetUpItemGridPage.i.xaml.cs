@@ -29,8 +29,9 @@ namespace SetUp.Windows.ImportItems
 
     public void SetFocusToFirstCell()
     {
-      // Finds the first DataGrid in this control's visual tree; it is dereferenced without a null
-      // check, so the grid must already be loaded.
+      // Finds the first DataGrid in this control's visual tree. A page collapsed since it was
+      // created has no template until it is laid out, so it is laid out first.
+      this.UpdateLayout();
       DataGrid itemsDataGrid = WPFVisualTreeHelper.GetVisualChild<DataGrid>(this);
 
       itemsDataGrid.Focus();

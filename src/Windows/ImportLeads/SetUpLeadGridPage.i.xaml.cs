@@ -54,8 +54,10 @@ namespace SetUp.Windows.ImportLeads
             if (datagrid.Items.Count > 0)
             {
 
+                // The row is null before the grid is laid out; UserControl_Loaded calls this again.
                 var row0 = WPFVisualTreeHelper.GetRow(datagrid, 0);
-                row0.IsSelected = true;
+                if (row0 != null)
+                    row0.IsSelected = true;
 
                 System.Windows.Controls.DataGridCell cell = WPFVisualTreeHelper.GetCell(datagrid, 0, 0);
                 // The cell can be null before row containers are generated; UserControl_Loaded
