@@ -4,7 +4,10 @@
  * program and is not rebuilt: this library exports the bridge's 17 entry points with their
  * signatures, writes one line to standard error for each call naming the entry and its arguments,
  * and answers as the host does on success. The host's data reaches the view models from the
- * host's side (examples/Host does that part), so getData and GetADRContent do nothing.
+ * host's side (examples/Host does that part), so getData does nothing. GetADRContent hands the
+ * name on to the handler that whoever plays the host registers through the one added export,
+ * SetADRContentHandler (called only by examples/Host), which puts that document into the view
+ * model and answers whether it had one; with no handler it answers false.
  * HasPayrollLicense is a licence check: it always answers no.
  *
  * Built by tests/SetUp.Tests.csproj with: gcc -shared -fPIC -o FeaturesBridge.DLL FeaturesBridge.c
@@ -94,10 +97,18 @@ int CreateCompany(const char *companyName, const char *businessInfoXml, const in
     return 1;
 }
 
+typedef int (*adr_content_handler)(const char *file);
+static adr_content_handler adrContentHandler;
+
+void SetADRContentHandler(adr_content_handler handler)
+{
+    adrContentHandler = handler;
+}
+
 int GetADRContent(const char *file)
 {
     fprintf(stderr, "FeaturesBridge: GetADRContent(%s)\n", text(file));
-    return BRIDGE_FALSE;
+    return adrContentHandler ? adrContentHandler(file) : BRIDGE_FALSE;
 }
 
 int QuickSetupInitializeMiscFields(void)
