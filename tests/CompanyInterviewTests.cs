@@ -72,6 +72,23 @@ namespace SetUp.Tests
         }
 
         [Fact]
+        public void TheIndustrySuggestions_MatchOneLetterAtAWordsStart()
+        {
+            // the filter's own matching, which the industry boxes' views run on every key
+            Type autoSuggest = typeof(LORRITORUtility).Assembly.GetType("SetUp.Windows.AutoSuggestAlgorithm");
+            object filter = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(autoSuggest);
+            var findIndex = autoSuggest.GetMethod("FindIndex", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            Func<string, string, int> find = (item, text) => (int)findIndex.Invoke(filter, new object[] { item, text });
+
+            Assert.Equal(8, find("General Contractor", "c"));
+            Assert.Equal(-1, find("Accounting", "c"));
+            Assert.Equal(8, find("General Contractor", "con"));
+            // an empty word, from two spaces in a row, is passed over
+            Assert.Equal(5, find("Art  Gallery", "g"));
+            Assert.Equal(-1, find("Art  Gallery ", "x"));
+        }
+
+        [Fact]
         public void TheVatNumber_IsNineDigits()
         {
             Assert.True(LORRITORUtility.ValidatePattern("123456789", @"\d{9}", true, "invalid"));

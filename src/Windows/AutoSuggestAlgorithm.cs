@@ -61,7 +61,7 @@ namespace SetUp.Windows
             {
                 if (filterText.Length == 1) // Filter by 1 characters
                 {
-                    subIndex = item.IndexOf(filterText, 0, 1, StringComparison.InvariantCultureIgnoreCase);
+                    subIndex = item.IndexOf(filterText, 0, Math.Min(1, item.Length), StringComparison.InvariantCultureIgnoreCase);
                 }
                 else
                 {

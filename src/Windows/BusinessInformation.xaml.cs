@@ -237,17 +237,19 @@ namespace SetUp.Windows
             {
                 BindGridDataAccounts();
                 // Must run after BindGridDataAccounts, because it reads the table that call
-                // rebuilds. Choices made in the preview are overwritten with defaults each time
-                // the screen is shown again.
-                ChartofAccounts = GetDefaultChartofAccounts();
+                // rebuilds. Choices made in the preview are kept while its edited table still
+                // applies, that is while the industry has not changed since.
+                if (ChangedDatatable == null || previousSelectedIndustry != strSelectedIndustry)
+                {
+                    ChartofAccounts = GetDefaultChartofAccounts();
+                }
                 if (FolderPath == null)
                 {
                     FolderPath = QuickSetupViewModel.Instance.defaultFilePath;
                 }
-                // Index 0 also counts as unset, so whichever country sorts first alphabetically is
-                // replaced with "UK" here. If "UK" is missing, IndexOf returns -1 and the
-                // selection is cleared.
-                if (CmbBox_CountryName.SelectedIndex <= 0)
+                // With no country chosen yet, "UK" is selected. If "UK" is missing, IndexOf
+                // returns -1 and the selection stays cleared.
+                if (CmbBox_CountryName.SelectedIndex < 0)
                 {
                     int index = CmbBox_CountryName.Items.IndexOf("UK");
                     CmbBox_CountryName.SelectedIndex = index;
@@ -297,14 +299,14 @@ namespace SetUp.Windows
                         string strName = StarterFile.ChildNodes[idx].OuterXml;
                         try
                         {
-                            // A child that fails to parse is only logged, so xmldoc keeps the
-                            // previous child's content and that account could be added a second
-                            // time; comments and text nodes also come through here.
+                            // A child that fails to parse, such as a comment, is logged and
+                            // skipped, so the previous child's account is not added again.
                             xmldoc.LoadXml(strName);
                         }
                         catch (Exception ex)
                         {
                             TraceMessage.Error("error occured at BindGridDataAccounts in LoadXML: " + ex.ToString());
+                            continue;
                         }
                         XmlNode Account = xmldoc.SelectSingleNode("Account");
 
@@ -336,6 +338,12 @@ namespace SetUp.Windows
                                 {
                                     for (int subIdx = 0; subIdx < StarterFile.ChildNodes[idx].ChildNodes.Count; subIdx++)
                                     {
+                                        // Only SubAccount children are read; a comment or any
+                                        // other child is skipped.
+                                        if (StarterFile.ChildNodes[idx].ChildNodes[subIdx].Name != "SubAccount")
+                                        {
+                                            continue;
+                                        }
                                         string strSubAccountName = StarterFile.ChildNodes[idx].ChildNodes[subIdx].OuterXml;
                                         xmldocSubAccounts.LoadXml(strSubAccountName);
                                         XmlNode SubAccount = xmldocSubAccounts.SelectSingleNode("SubAccount");

@@ -60,8 +60,13 @@ namespace SetUp.Windows
                     case "Partnership or LLP":
                         rdbPartnllb.IsChecked = true;
                         break;
+                    // The head's label checks the head with its single-member default, as
+                    // rdbllcHead_Click does.
                     case "LLC":
+                        rdbllcHead.IsChecked = true;
                         rdbllc.IsChecked = true;
+                        rdbllc.IsEnabled = true;
+                        rdbllc2.IsEnabled = true;
                         break;
                     // Setting IsChecked in code does not raise Click, so rdbllcHead_Click never
                     // runs here. The sub-options are enabled by hand instead.

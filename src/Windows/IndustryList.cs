@@ -38,7 +38,6 @@ namespace SetUp.Windows
         public IndustryList()
 		{
 			this.InitializeComponent();
-            strIndustryFlavor = GetFlavour();
             m_ProxyQB = new ProxyToQB();
             m_ProxyQB.GetADRContent("Interview");
             // ADRContent is one shared slot that each GetADRContent call fills, so the result is
@@ -51,6 +50,8 @@ namespace SetUp.Windows
             m_ProxyQB.GetADRContent("StarterFiles");
             SetUp.ViewModel.QuickSetupViewModel.Instance.starterFilesADR = SetUp.ViewModel.QuickSetupViewModel.Instance.ADRContent;
             SetUp.ViewModel.QuickSetupViewModel.Instance.ADRContent = null;
+            // The flavor's default industry is read from the interview data stored above.
+            strIndustryFlavor = GetFlavour();
             // The industry table must be bound before the handlers below run, because they index
             // into lstIndustryList.Items.
             BindGridDataIndustryList();
@@ -201,7 +202,7 @@ namespace SetUp.Windows
             }
             // Return runs the search only when the typed text is not already an exact industry
             // name.
-            if (e.Key == Key.Return && !IsStringMatching())
+            if (e.Key == Key.Return && IsStringMatching())
             {
                 GetIndustryList(null, null);
             }
@@ -366,8 +367,7 @@ namespace SetUp.Windows
                     String xmlbleed;
                     xmlbleed = nodeListStarterFile.ChildNodes[i].OuterXml;
                     // A child that is not well-formed XML on its own (a comment or text node, for
-                    // instance) is logged. Processing then continues with whatever
-                    // XMLDoc_Child1nodes last held.
+                    // instance) is logged and skipped, so the previous account is not added again.
                     try
                     {
                         XMLDoc_Child1nodes.LoadXml(xmlbleed);
@@ -375,6 +375,7 @@ namespace SetUp.Windows
                     catch(Exception e)
                     {
                         ManagedCommon.Utils.Tracing.TraceMessage.Error("error occured at BindGridDataAccounts: " +e.ToString()); 
+                        continue;
                     }
                     XmlNode nodeListStarterFileChild = XMLDoc_Child1nodes.SelectSingleNode("Account");
                     // Only Account elements that carry a Group attribute are considered. Only the
@@ -394,13 +395,17 @@ namespace SetUp.Windows
                         {
                             for (int j = 0; j < nodeListStarterFile.ChildNodes[i].ChildNodes.Count; j++)
                             {
+                                // Only SubAccount children are read; a comment or any other
+                                // child is skipped.
+                                if (nodeListStarterFile.ChildNodes[i].ChildNodes[j].Name != "SubAccount")
+                                {
+                                    continue;
+                                }
                                 String xmlbleed1;
                                 xmlbleed1 = nodeListStarterFile.ChildNodes[i].ChildNodes[j].OuterXml;
                                 XMLDoc_Child2nodes.LoadXml(xmlbleed1);
                                 XmlNode nodeListStarterFileChilds = XMLDoc_Child2nodes.SelectSingleNode("SubAccount");
-                                // Every child of an Account is expected to be a SubAccount with a
-                                // Group attribute. Any other child throws, which ends the whole
-                                // binding in the outer catch.
+                                // Every SubAccount is expected to carry a Group attribute.
                                 if (nodeListStarterFileChilds.Attributes["Group"].Value == "core")
                                 {
                                     // Three leading spaces mark a subaccount. The grouping below

@@ -171,7 +171,10 @@ namespace SetUp.Windows
             finally
             {
                 stream.Dispose();
-                xmltxtwrt.Flush();
+                if (xmltxtwrt != null)
+                {
+                    xmltxtwrt.Flush();
+                }
             }
         }
 

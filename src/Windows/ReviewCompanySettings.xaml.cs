@@ -179,7 +179,7 @@ namespace SetUp.Windows
 
                             if (Convert.ToString(node.Attributes["Estimates"].Value) == "No")
                             {
-                                dt_Features.Rows.Add("Estimates", "Estimates", "Yes", "services");
+                                dt_Features.Rows.Add("Estimates", "Estimates", "", "services");
                             }
                             else
                             {

@@ -54,12 +54,15 @@ namespace SetUp.Windows
             if (activepage == ActivePage.EDIT_LEADS_SCREEN)
             {
                 this.editLeadsScreen.Visibility = Visibility.Visible;
-                this.chooseLeadsScreen.excelButton.IsChecked = true;
-                // Fourteen blank rows are added only when GetLeads and CanAddEmptyRows both return
-                // true.
-                if (this.chooseLeadsScreen.GetLeads() && this.chooseLeadsScreen.CanAddEmptyRows())
+                // Only when the window opens on this page is manual entry chosen here, with
+                // fourteen blank rows; from the choose page, its own choice and leads stand.
+                if (this.currentActivePage == null)
                 {
-                    this.addEmptyLeads();
+                    this.chooseLeadsScreen.excelButton.IsChecked = true;
+                    if (this.chooseLeadsScreen.GetLeads() && this.chooseLeadsScreen.CanAddEmptyRows())
+                    {
+                        this.addEmptyLeads();
+                    }
                 }
                 if (this.chooseLeadsScreen.excelButton.IsChecked != null && (bool)this.chooseLeadsScreen.excelButton.IsChecked)
                 {

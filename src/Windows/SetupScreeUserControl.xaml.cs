@@ -120,8 +120,9 @@ namespace SetUp.Windows
         /// </summary>
         private void stackPanel1_PreviewMouseDown(object sender, MouseButtonEventArgs e)
         {
+            TransparentHostWindowForVideo thwnd = null;
             try {
-                TransparentHostWindowForVideo thwnd = new TransparentHostWindowForVideo();
+                thwnd = new TransparentHostWindowForVideo();
                 m_ProxyToQB.TrackFormObjEvent(Constants.TrackingCode.QuickBooksSetupVideoLinkClick);
                 // The host must be shown before Video.Show, because the video centers itself using
                 // the host's Top, Left, Width and Height.
@@ -137,6 +138,11 @@ namespace SetUp.Windows
             catch (System.Exception err)
             {
                 TraceMessage.Info("Video.Show: failed couldn't show video :" +err.ToString());
+                // The maximized host window is not left over the screen.
+                if (thwnd != null)
+                {
+                    thwnd.Close();
+                }
             }
         }
 

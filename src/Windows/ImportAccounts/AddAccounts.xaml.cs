@@ -94,11 +94,11 @@ namespace SetUp.Windows.ImportAccounts
                     TextBox amountBox = (TextBox)e.EditingElement;
                     if (amountBox.Text != "")
                     {
-                        float num;
+                        double num;
                         // A failed parse leaves num at 0, so text that cannot be parsed passes the
                         // limit check. Parsing uses en-US currency rules whatever the user's
                         // culture.
-                        float.TryParse(amountBox.Text.ToString(), NumberStyles.Currency, CultureInfo.GetCultureInfo("en-US"), out num);
+                        double.TryParse(amountBox.Text.ToString(), NumberStyles.Currency, CultureInfo.GetCultureInfo("en-US"), out num);
                         // Only warns the user; the edit is not cancelled and the value stays.
                         if (num > openBalLimit)
                         {

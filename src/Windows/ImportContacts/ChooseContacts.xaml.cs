@@ -174,6 +174,8 @@ namespace SetUp.Windows.ImportContacts
             yahooWindow.Url = authorizationLink;
             SetupWindow.Instance.showModalDialog(yahooWindow);
 
+            // The progress window is modal, so the download has ended when it closes.
+            bool downloadFailed = false;
             // An empty code means the sign-in window closed without supplying one.
             if (!string.IsNullOrEmpty(yahooWindow.VerificationCode))
             {
@@ -199,6 +201,14 @@ namespace SetUp.Windows.ImportContacts
                     worker.RunWorkerCompleted += (e, o) =>
                     {
                         progressMessage.closeWindow(SetupWindow.Instance);
+                        // A failed download stays on this page, as the other failures do.
+                        if (o.Error != null)
+                        {
+                            downloadFailed = true;
+                            ErrorMessage.Show(SetupWindow.Instance, "Unable to download contacts from Yahoo!. Please try again.");
+                            continueButton.IsEnabled = false;
+                            return;
+                        }
                         mainContactsScreen.setActivePage(SetUpContacts.ActivePage.EDIT_CONTACTS_SCREEN);
                         continueButton.IsEnabled = true;
                     };
@@ -225,7 +235,7 @@ namespace SetUp.Windows.ImportContacts
             // selected. Continue is re-enabled only when the download completes.
             yahooButton.IsChecked = false;
             SetupWindow.Instance.Opacity = 1;
-            return true;
+            return !downloadFailed;
         }
 
         private void yahooButton_Unchecked(object sender, RoutedEventArgs e)
@@ -267,6 +277,8 @@ namespace SetUp.Windows.ImportContacts
 
             SetupWindow.Instance.showModalDialog(googleWindow);
 
+            // The progress window is modal, so the download has ended when it closes.
+            bool downloadFailed = false;
             if (!string.IsNullOrEmpty(googleWindow.VerificationCode))
             {
                 googleAuth.VerificationCode = googleWindow.VerificationCode;
@@ -286,6 +298,14 @@ namespace SetUp.Windows.ImportContacts
                     worker.RunWorkerCompleted += (e, o) =>
                     {
                         progressMessage.closeWindow(SetupWindow.Instance);
+                        // A failed download stays on this page, as the other failures do.
+                        if (o.Error != null)
+                        {
+                            downloadFailed = true;
+                            ErrorMessage.Show(SetupWindow.Instance, "Unable to download contacts from Gmail. Please try again.");
+                            continueButton.IsEnabled = false;
+                            return;
+                        }
                         mainContactsScreen.setActivePage(SetUpContacts.ActivePage.EDIT_CONTACTS_SCREEN);
                         continueButton.IsEnabled = true;
                     };
@@ -309,7 +329,7 @@ namespace SetUp.Windows.ImportContacts
             }          
             gmailButton.IsChecked = false;
             SetupWindow.Instance.Opacity = 1;
-            return true;
+            return !downloadFailed;
         }
 
         private void gmailButton_Unchecked(object sender, RoutedEventArgs e)

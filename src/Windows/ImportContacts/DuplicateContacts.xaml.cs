@@ -80,8 +80,8 @@ namespace SetUp.Windows.ImportContacts
         private void UpdateDuplicateBorderLine()
         {
            // This assumes contacts with equal names are adjacent. When the name changes after a
-           // run of two or more, the last row of that run gets the border. For names A, A, B, at i
-           // = 2 the count is 2, so row 1 is marked.
+           // run of two or more, or the list ends, the last row of that run gets the border. For
+           // names A, A, B, at i = 2 the count is 2, so row 1 is marked.
            string contactName = "";
            int count = 0;
            for (int i = 0; i < _duplicateContacts.Count; i++)
@@ -103,7 +103,11 @@ namespace SetUp.Windows.ImportContacts
                    count++;
                }
            }
-           
+           // the run at the end of the list is marked too
+           if (count > 1)
+           {
+               SetBorderBrush(_duplicateContacts.Count - 1);
+           }
         }
 
         // Bottom line of the Datagrid row is colored in Blue

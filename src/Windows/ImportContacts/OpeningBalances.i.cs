@@ -152,7 +152,8 @@ namespace SetUp.Windows.ImportContacts
         {
           if (item.NoneType)
             AllContacts.Remove(item);
-          else if (item != null && item.Name!=null)
+          // A member already moved with its group is no longer in Contacts and is skipped.
+          else if (item != null && item.Name!=null && AllContacts.Contains(item))
           {
             if (SetUpTasksWPFViewModel.Instance.NameListOfContactsDictionary.ContainsKey(item.Name) &&
                 SetUpTasksWPFViewModel.Instance.NameListOfContactsDictionary[item.Name].Count > 1)

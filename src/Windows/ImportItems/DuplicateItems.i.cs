@@ -105,7 +105,7 @@ namespace SetUp.Windows.ImportItems
         /// <summary>
         /// Draws a 2px bottom line under the last row of each run of equal names, so the groups
         /// stand apart. Rows with the same name must be adjacent. For example, names A, A, B, B, C
-        /// give a line under row 1, and rows 1 and 3 have their border reset.
+        /// give a line under rows 1 and 3, and rows 1 and 3 have their border reset first.
         /// </summary>
         private void UpdateDuplicateBorderLine()
         {
@@ -131,6 +131,9 @@ namespace SetUp.Windows.ImportItems
                     ++numberOfDuplcates;
                 }
             }
+            // The run at the end of the list gets its line too.
+            if (numberOfDuplcates > 1)
+                SetBorderBrush(_duplicateItems.Count - 1);
         }
 
         /// <summary>

@@ -67,8 +67,8 @@ namespace SetUp.Windows.ImportLeads
 
         /// <summary>
         /// Returns false when the chosen source failed and the wizard should stay on this page. For
-        /// Yahoo and Gmail, true only means the download has started; the completion handler moves
-        /// to the edit page. With no source checked this also returns true.
+        /// Yahoo and Gmail, the download runs under a modal progress window and its completion
+        /// handler moves to the edit page. With no source checked this also returns true.
         /// </summary>
         public bool GetLeads()
         {
@@ -156,6 +156,8 @@ namespace SetUp.Windows.ImportLeads
             YahooSignIn yahooSignIn = new YahooSignIn();
             yahooSignIn.Url = authorizationLink;
             yahooSignIn.ShowDialog();
+            // The progress window is modal, so the download has ended when it closes.
+            bool downloadFailed = false;
             // A dialog closed without a verification code counts as failed authentication.
             if (!string.IsNullOrEmpty(yahooSignIn.VerificationCode))
             {
@@ -181,6 +183,14 @@ namespace SetUp.Windows.ImportLeads
                     bw.RunWorkerCompleted += (o, e) =>
                     {
                         progressMessage.closeWindow(SetupWindow.Instance);
+                        // A failed download stays on this page, as the other failures do.
+                        if (e.Error != null)
+                        {
+                            downloadFailed = true;
+                            ErrorMessage.Show(SetupWindow.Instance, "Unable to download contacts from Yahoo!. Please try again.");
+                            continueButton.IsEnabled = false;
+                            return;
+                        }
                         mainLeadsScreen.setActivePage(SetUpLeads.ActivePage.EDIT_LEADS_SCREEN);
                         continueButton.IsEnabled = true;
                     };
@@ -201,7 +211,7 @@ namespace SetUp.Windows.ImportLeads
             // follow the sign-in dialog.
             yahooButton.IsChecked = false;
             SetupWindow.Instance.Opacity = 1;
-            return true;
+            return !downloadFailed;
         }
 
         void yahooButton_Unchecked(object sender, RoutedEventArgs e)
@@ -238,6 +248,8 @@ namespace SetUp.Windows.ImportLeads
             GoogleSignIn googleSignIn = new GoogleSignIn();
             googleSignIn.Url = authorizationLink;
             googleSignIn.ShowDialog();
+            // The progress window is modal, so the download has ended when it closes.
+            bool downloadFailed = false;
             if (!string.IsNullOrEmpty(googleSignIn.VerificationCode))
             {
                 googleAuth.VerificationCode = googleSignIn.VerificationCode;
@@ -255,6 +267,14 @@ namespace SetUp.Windows.ImportLeads
                     bw.RunWorkerCompleted += (o, e) =>
                     {
                         progressMessage.closeWindow(SetupWindow.Instance);
+                        // A failed download stays on this page, as the other failures do.
+                        if (e.Error != null)
+                        {
+                            downloadFailed = true;
+                            ErrorMessage.Show(SetupWindow.Instance, "Unable to download contacts from Gmail. Please try again.");
+                            continueButton.IsEnabled = false;
+                            return;
+                        }
                         mainLeadsScreen.setActivePage(SetUpLeads.ActivePage.EDIT_LEADS_SCREEN);
                         continueButton.IsEnabled = true;
                     };
@@ -273,7 +293,7 @@ namespace SetUp.Windows.ImportLeads
             }
             gmailButton.IsChecked = false;
             SetupWindow.Instance.Opacity = 1;
-            return true;
+            return !downloadFailed;
         }
 
         void gmailButton_Unchecked(object sender, RoutedEventArgs e)

@@ -100,6 +100,11 @@ namespace SetUp.Windows.ImportLeads
                     nameCount++;
                 }
             }
+            // The run at the end of the list gets its border too.
+            if (nameCount > 1)
+            {
+                SetBorderBrush(_duplicateLeads.Count - 1);
+            }
         }
 
         private void SetBorderBrush(int row)

@@ -212,12 +212,18 @@ namespace SetUp.Windows.StartWorking
             SetUp.Windows.TransparentHostWindowForVideo transparentHostWindow = new SetUp.Windows.TransparentHostWindowForVideo();
 
             transparentHostWindow.Show();
-            Windows.Video videoDisplayWindow = Video.Show(transparentHostWindow, url, title);
-            // The video window is closed before its host, so the host always outlives the window
-            // it was given to.
-            videoDisplayWindow.closeWindow();
-
-            transparentHostWindow.Close();
+            try
+            {
+                Windows.Video videoDisplayWindow = Video.Show(transparentHostWindow, url, title);
+                // The video window is closed before its host, so the host always outlives the window
+                // it was given to.
+                videoDisplayWindow.closeWindow();
+            }
+            finally
+            {
+                // The maximized host window is closed even when the video fails.
+                transparentHostWindow.Close();
+            }
         }
 
         /// <summary>
