@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -61,14 +62,14 @@ namespace SetUp.Tests
             vm.contactNameXML = "<QBContacts><QBContactName>Alex Sample</QBContactName><QBContactName>Bea Jones</QBContactName></QBContacts>";
             Contact alex = Customer("Alex Sample"), carl1 = Customer("Carl"), carl2 = Customer("Carl"), dora = Customer("Dora");
             Contact untyped = new Contact { Name = "Eve" };
-            foreach (var c in new[] { alex, carl1, carl2, dora, untyped })
+            foreach (var c in new[] { alex, carl1, null, carl2, dora, untyped })
                 vm.Contacts.Add(c);
 
             vm.resolveContactsDuplicates();
 
             Assert.Equal(new[] { alex }, vm.DuplicateContactsFromQB.ToArray());
             Assert.Equal(new[] { carl1, carl2 }, vm.DuplicateContactsFromSource.ToArray());
-            // a contact with no type chosen is not imported at all
+            // a contact with no type chosen, and an empty entry, are not imported at all
             Assert.Equal(new[] { dora }, vm.Contacts.ToArray());
             Assert.Equal(3, vm.TotalUnresolvedContacts);
         }
@@ -77,6 +78,8 @@ namespace SetUp.Tests
         public void AddingProductsAndServices_SortsOutNamesInTheBooksAndNamesTypedTwice()
         {
             var vm = SetUpTasksWPFViewModel.Instance;
+            // the names the books held before are replaced, not added to
+            vm.qbItemsXML = "<QBItems><QBItemName>Washer</QBItemName></QBItems>";
             vm.qbItemsXML = "<QBItems><QBItemName>Bolt</QBItemName><QBItemName>Nut</QBItemName></QBItems>";
             Item bolt = new Item { ItemName = "Bolt" }, gear1 = new Item { ItemName = "Gear" }, gear2 = new Item { ItemName = "Gear" };
             Item washer = new Item { ItemName = "Washer" }, blank = new Item();
@@ -126,8 +129,7 @@ namespace SetUp.Tests
 
             Assert.Equal("You've added 2 customers , and 1 supplier ", vm.ContactInfoText);
             Assert.Equal("You've added 1 service , and 2 stock parts", vm.ItemInfoText);
-            // only bank accounts are counted
-            Assert.Equal("You've added ", vm.AccountInfoText);
+            Assert.Equal("You've added 2 credit card accounts", vm.AccountInfoText);
             vm.setAccounts(1, 0);
             Assert.Equal("You've added 1 bank account", vm.AccountInfoText);
         }
@@ -147,11 +149,25 @@ namespace SetUp.Tests
             Assert.Equal("Vendor", (string)sent[1].Attribute("contacttype"));
             Assert.Equal(0, (double)sent[1].Attribute("openingBalance"));
 
-            Item bolt = new Item { ItemName = "Bolt", Description = "M6 bolt", SalesPrice = 2.5 };
+            // amounts and dates are written the same on a machine that writes 2,5
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo decimalComma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+            decimalComma.NumberFormat.NumberDecimalSeparator = ",";
+            CultureInfo.CurrentCulture = decimalComma;
+            Item bolt;
+            try
+            {
+                bolt = new Item { ItemName = "Bolt", Description = "M6 bolt", SalesPrice = 2.5, AsOfDate = new DateTime(2026, 3, 31) };
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
             var items = XElement.Parse(Serialize(new ItemList { AllItems = new[] { bolt } }, "Items"));
             Assert.Equal("Bolt", (string)items.Element("Item").Attribute("itemname"));
             Assert.Equal("M6 bolt", (string)items.Element("Item").Attribute("description"));
-            Assert.Equal(2.5.ToString(), (string)items.Element("Item").Attribute("salespricexml"));
+            Assert.Equal("2.5", (string)items.Element("Item").Attribute("salespricexml"));
+            Assert.Equal("3/31/2026", (string)items.Element("Item").Attribute("asofdatexml"));
 
             Account checking = AccountRow("Checking");
             checking.AccntNumber = "1001";

@@ -39,6 +39,7 @@ namespace SetUp.Tests
             "<contact><fields><type>email</type><value>only@example.com</value></fields></contact>" +
             "<contact><fields><type>company</type><value>Acme</value></fields>" +
             "<fields><type>name</type><value><givenName>Bob</givenName></value></fields>" +
+            "<fields><type>phone</type><value>444</value><flags>WORK</flags></fields>" +
             "<fields><type>phone</type><value>333</value><flags>HOME</flags></fields></contact>" +
             "</contacts>";
 
@@ -121,7 +122,9 @@ namespace SetUp.Tests
             Contact acme = contacts[2];
             Assert.Equal("Acme", acme.Name);
             Assert.Equal("Bob ", acme.ContactName);
-            Assert.Equal("333", acme.Phone);
+            // with no mobile number, the home number is the second one
+            Assert.Equal("444", acme.Phone);
+            Assert.Equal("333", acme.AltPhone);
         }
 
         [Fact]
@@ -136,7 +139,7 @@ namespace SetUp.Tests
             Assert.Equal("111", leads[0].MainPhone);
             Assert.Equal("222", leads[0].ContactMobilePhone);
             Assert.Equal("Leeds", leads[0].City);
-            Assert.StartsWith("1 High St", leads[0].Address);
+            Assert.Equal("1 High St, Leeds, WY, LS1, UK", leads[0].Address);
             Assert.Equal("Acme", leads[2].CompanyName);
             Assert.Equal("333", leads[2].ContactWorkPhone);
         }

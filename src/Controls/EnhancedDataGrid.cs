@@ -84,6 +84,11 @@ namespace SetUp.Controls
         /// </summary>
         protected virtual void OnExecutedPaste(ExecutedRoutedEventArgs args)
         {
+            // with no current cell there is no corner to paste at
+            if (CurrentItem == null || CurrentColumn == null)
+            {
+                return;
+            }
             SetUpTasksWPFViewModel.Instance.IsMPaste = true;
             // parse the clipboard data
             List<string[]> pasteData = ClipboardHelper.ParseClipboardData();
@@ -96,7 +101,7 @@ namespace SetUp.Controls
             // is the last row so a row is added, and row 4 is then written.
             int maxRowIndex = Items.Count - 1;
 
-            int minColumnDisplayIndex = Columns.IndexOf(CurrentColumn);
+            int minColumnDisplayIndex = CurrentColumn.DisplayIndex;
             int maxColumnDisplayIndex = Columns.Count - 1;
             // iterate over all of the rows of paste data
             for (int pasteRowIndex = 0, rowIndex = minRowIndex;
@@ -162,7 +167,7 @@ namespace SetUp.Controls
                     }
                     else
                     {
-                        SelectedCells.Add(new DataGridCellInfo(Items[minRowIndex], Columns[minColumnDisplayIndex]));
+                        SelectedCells.Add(new DataGridCellInfo(Items[minRowIndex], ColumnFromDisplayIndex(minColumnDisplayIndex)));
                     }
                 }
             }

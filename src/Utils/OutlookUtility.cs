@@ -233,6 +233,14 @@ namespace SetUp.Utils
             else if (!string.IsNullOrEmpty(contactItem.Home2TelephoneNumber))
                 contact.Phone = contactItem.Home2TelephoneNumber;
 
+            // Fax falls back in order: business, other, home, as for leads.
+            if (!string.IsNullOrEmpty(contactItem.BusinessFaxNumber))
+                contact.Fax = contactItem.BusinessFaxNumber;
+            else if (!string.IsNullOrEmpty(contactItem.OtherFaxNumber))
+                contact.Fax = contactItem.OtherFaxNumber;
+            else if (!string.IsNullOrEmpty(contactItem.HomeFaxNumber))
+                contact.Fax = contactItem.HomeFaxNumber;
+
             // work address /home/other
             if (!string.IsNullOrEmpty(contactItem.BusinessAddress))
             {

@@ -335,18 +335,18 @@ namespace SetUp.Utils
                 }
                 if (!String.IsNullOrEmpty(contact.Phone) && contact.Phone.Equals(workPhone))
                 {
-                    if (mobilePhone != null)
+                    if (!String.IsNullOrEmpty(mobilePhone))
                     {
                         contact.AltPhone = mobilePhone;
                     }
-                    else if (homePhone != null)
+                    else if (!String.IsNullOrEmpty(homePhone))
                     {
                         contact.AltPhone = homePhone;
                     }
                 }
                 else if (!String.IsNullOrEmpty(contact.Phone) && contact.Phone.Equals(mobilePhone))
                 {
-                    if (homePhone != null)
+                    if (!String.IsNullOrEmpty(homePhone))
                     {
                         contact.AltPhone = homePhone;
                     }
@@ -620,8 +620,8 @@ namespace SetUp.Utils
                 {
                     contact.LeadName = contact.ContactMainEmail;
                 }
-                // Address parts are appended in the order street, city, state, zip, country, and
-                // empty ones are skipped.
+                // Address parts are appended in the order street, city, state, zip, country,
+                // separated by ", ", and empty ones are skipped.
                 System.Text.StringBuilder sb = new System.Text.StringBuilder();
                 
                 if (!String.IsNullOrEmpty(street))
@@ -630,19 +630,19 @@ namespace SetUp.Utils
                 }
                 if (!String.IsNullOrEmpty(city))
                 {
-                    sb.Append(city);
+                    sb.Append(sb.Length > 0 ? ", " : "").Append(city);
                 }
                 if (!String.IsNullOrEmpty(state))
                 {
-                    sb.Append(state);
+                    sb.Append(sb.Length > 0 ? ", " : "").Append(state);
                 }
                 if (!String.IsNullOrEmpty(zip))
                 {
-                    sb.Append(zip);
+                    sb.Append(sb.Length > 0 ? ", " : "").Append(zip);
                 }
                 if (!String.IsNullOrEmpty(country))
                 {
-                    sb.Append(country);
+                    sb.Append(sb.Length > 0 ? ", " : "").Append(country);
                 }
                 contact.Address = sb.ToString();
                 // City is also stored separately as well as inside Address.

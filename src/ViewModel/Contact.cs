@@ -103,8 +103,8 @@ namespace SetUp.ViewModel
                     if (value != null && value != string.Empty)
                     {
                         string str = value;
-                        // Colons are removed from non-empty names. A name of at least 42
-                        // characters is then cut to 40; a name of exactly 41 is kept.
+                        // Colons are removed from non-empty names. A name longer than 41
+                        // characters is then cut to 41.
                         string appended = str.Replace(":", "");
                         _name = appended;
 						SetUpTasksWPFViewModel.Instance.AllowMPaste = true;
@@ -119,7 +119,7 @@ namespace SetUp.ViewModel
                     }
                     if (_name != null && _name.Length > 41)
                     {
-                        _name = _name.Substring(0, 40);
+                        _name = _name.Substring(0, 41);
                     }
 				}
 				else _name = value;

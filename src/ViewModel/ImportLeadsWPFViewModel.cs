@@ -351,16 +351,12 @@ namespace SetUp.ViewModel
             {
                 return _hasLeads ;
             }
-            // ContactInfoText is refreshed only when the flag turns true; when it turns false,
-            // bound text keeps its old value until something else refreshes it.
+            // ContactInfoText is refreshed both ways, so it empties when the flag turns false.
             set
             {
                 _hasLeads = value ;
                 NotifyPropertyChanged("HasLeads") ;
-                if ( value )
-                {
-                    NotifyPropertyChanged( "ContactInfoText") ;
-                }
+                NotifyPropertyChanged( "ContactInfoText") ;
             }
         }
 

@@ -105,7 +105,7 @@ namespace SetUp.ViewModel
                 NotifyPropertyChanged("SalesPrice");
 
                 if (IsValidPrice)
-                    SalesPriceXML = System.Convert.ToString(_salesprice);
+                    SalesPriceXML = System.Convert.ToString(_salesprice, CultureInfo.InvariantCulture);
                 else
                     SalesPriceXML = "0" ;
               }
@@ -149,10 +149,9 @@ namespace SetUp.ViewModel
                 _asofdate = value;
                 NotifyPropertyChanged("AsOfDate");
                 // Fixed en-US short date so the XML text does not depend on the machine culture.
-                // It always uses today's date, not the value that was set.
+                // With no date set, no date is written.
                 DateTimeFormatInfo dateFormat = new CultureInfo("en-US", false).DateTimeFormat;
-                DateTime d = System.DateTime.Today;
-                AsOfDateXML = d.ToString("d", dateFormat);                
+                AsOfDateXML = value.HasValue ? value.Value.ToString("d", dateFormat) : null;
             }
         }
 
@@ -189,7 +188,7 @@ namespace SetUp.ViewModel
                     NotifyPropertyChanged("Cost");
 
                     if (IsValidCost)
-                        CostXML = System.Convert.ToString(_cost);
+                        CostXML = System.Convert.ToString(_cost, CultureInfo.InvariantCulture);
                     else
                         CostXML = "0" ;
               }
@@ -225,7 +224,7 @@ namespace SetUp.ViewModel
                     NotifyPropertyChanged("OnHand");
 
                     if (IsValidOnHand)
-                        OnHandXML = System.Convert.ToString(_onhand);
+                        OnHandXML = System.Convert.ToString(_onhand, CultureInfo.InvariantCulture);
                     else
                         OnHandXML = "0" ;
               }
@@ -260,7 +259,7 @@ namespace SetUp.ViewModel
                 NotifyPropertyChanged("TotalValue");
 
                 if (IsValidTotalValue)
-                    TotalValueXML = System.Convert.ToString(_totalValue);
+                    TotalValueXML = System.Convert.ToString(_totalValue, CultureInfo.InvariantCulture);
                 else
                     TotalValueXML = "0" ;
                 

@@ -185,7 +185,8 @@ namespace SetUp.ViewModel
                     {
                         if (string.IsNullOrEmpty(_DuplicateContactsFromQB[i].Name))
                         {
-                            _DuplicateContactsFromQB.RemoveAt(i);
+                            // the next entry moves into this place and is read next
+                            _DuplicateContactsFromQB.RemoveAt(i--);
                         }
                     }
                 }
@@ -216,7 +217,7 @@ namespace SetUp.ViewModel
                     {
                         if (string.IsNullOrEmpty(_DuplicateContactsFromSource[i].Name))
                         {
-                            _DuplicateContactsFromSource.RemoveAt(i);
+                            _DuplicateContactsFromSource.RemoveAt(i--);
                         }
                     }
                 }
@@ -386,9 +387,12 @@ namespace SetUp.ViewModel
                 ///step 1: records the dupicate contacts from the source file
                 foreach (Contact contact in newList.ToArray())    // use toarray to avoid munipulation of the newlist
                 {
-                    // Null entries are skipped here but stay in Contacts.
+                    // Null entries are taken out of Contacts and skipped.
                     if (contact == null)
+                    {
+                        newList.Remove(contact);
                         continue;
+                    }
 
                     // Contacts flagged NoneType, or with no name, are removed from Contacts before
                     // grouping.
@@ -551,9 +555,9 @@ namespace SetUp.ViewModel
                 if (_qbItemsXML != null && _qbItemsXML.Equals(value))
                     return;
 
-                // QBItemsList is never cleared, so XML that differs from the last value adds its
-                // names to the ones already there.
+                // XML that differs from the last value replaces the names already there.
                 _qbItemsXML = value;
+                QBItemsList.Clear();
 
                 // get the customer from exceptions received for matching
                 TextReader tr = new StringReader(_qbItemsXML);
@@ -1030,12 +1034,8 @@ namespace SetUp.ViewModel
             {
                 _hasAccounts = value;
                 NotifyPropertyChanged("HasAccounts");
-                // The summary text is only refreshed when the flag becomes true. When it becomes
-                // false, a bound AccountInfoText keeps its old value.
-                if (value == true)
-                {
-                    NotifyPropertyChanged("AccountInfoText");
-                }
+                // The summary text is refreshed both ways, so it empties when the flag turns false.
+                NotifyPropertyChanged("AccountInfoText");
             }
         }
 
@@ -1052,11 +1052,8 @@ namespace SetUp.ViewModel
             {
                 _hasItems = value;
                 NotifyPropertyChanged("HasItems");
-                // Like HasAccounts, ItemInfoText is refreshed only when the flag is true.
-                if (value == true)
-                {
-                    NotifyPropertyChanged("ItemInfoText");
-                }
+                // Like HasAccounts, ItemInfoText is refreshed both ways.
+                NotifyPropertyChanged("ItemInfoText");
             }
         }
 
@@ -1070,11 +1067,8 @@ namespace SetUp.ViewModel
             {
                 _hasContacts = value;
                 NotifyPropertyChanged("HasContacts");
-                // ContactInfoText is refreshed only when the flag is true.
-                if (value == true)
-                {
-                    NotifyPropertyChanged("ContactInfoText");
-                }
+                // ContactInfoText is refreshed both ways.
+                NotifyPropertyChanged("ContactInfoText");
             }
         }
 
@@ -1140,14 +1134,10 @@ namespace SetUp.ViewModel
                     if (ServiceItems > 0)
                     {
                         rtn += ServiceItems + " service";
+                        if (ServiceItems > 1)
+                            rtn += "s";
+                        rtn += " ";
                     }
-
-                    // The plural check and the space run even when there are no service items.
-                    // Example: ServiceItems=0, NonInvItems=3 gives "You've added  3 non-stock
-                    // parts ".
-                    if (ServiceItems > 1)
-                        rtn += "s";
-                    rtn += " ";
 
 
                     if (NonInvItems > 0)
@@ -1183,8 +1173,8 @@ namespace SetUp.ViewModel
             get
             {
                 String rtn = "";
-                // Only bank accounts are counted here. Example: BankAccounts=0, CCAccounts=2 sets
-                // HasAccounts, and the text is just "You've added ".
+                // Bank accounts come first, then credit card accounts. Example: BankAccounts=1,
+                // CCAccounts=2 gives "You've added 1 bank account and 2 credit card accounts".
                 if (HasAccounts)
                 {
                     rtn = "You've added ";
@@ -1192,6 +1182,14 @@ namespace SetUp.ViewModel
                     {
                         rtn += BankAccounts + " bank account";
                         if (BankAccounts > 1)
+                            rtn += "s";
+                    }
+                    if (CCAccounts > 0)
+                    {
+                        if (BankAccounts > 0)
+                            rtn += " and ";
+                        rtn += CCAccounts + " credit card account";
+                        if (CCAccounts > 1)
                             rtn += "s";
                     }
                 }
