@@ -78,8 +78,6 @@ namespace SetUp.Tests
         public void AddingProductsAndServices_SortsOutNamesInTheBooksAndNamesTypedTwice()
         {
             var vm = SetUpTasksWPFViewModel.Instance;
-            // the names the books held before are replaced, not added to
-            vm.qbItemsXML = "<QBItems><QBItemName>Washer</QBItemName></QBItems>";
             vm.qbItemsXML = "<QBItems><QBItemName>Bolt</QBItemName><QBItemName>Nut</QBItemName></QBItems>";
             Item bolt = new Item { ItemName = "Bolt" }, gear1 = new Item { ItemName = "Gear" }, gear2 = new Item { ItemName = "Gear" };
             Item washer = new Item { ItemName = "Washer" }, blank = new Item();

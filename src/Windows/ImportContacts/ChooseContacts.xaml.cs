@@ -231,8 +231,8 @@ namespace SetUp.Windows.ImportContacts
                 SetupWindow.Instance.Opacity = 1;
                 return false;
             }           
-            // The radio button is cleared after a successful start so the choice is not left
-            // selected. Continue is re-enabled only when the download completes.
+            // The radio button is cleared after the download so the choice is not left selected.
+            // Continue is re-enabled only when the download succeeds.
             yahooButton.IsChecked = false;
             SetupWindow.Instance.Opacity = 1;
             return !downloadFailed;
