@@ -18,7 +18,7 @@ using ManagedCommon.Utils.Tracing;
 namespace SetUp.Windows.ImportContacts
 {
     /// <summary>
-    /// Interaction logic for FixContactsScreen.i.xaml
+    /// Interaction logic for FixContactsScreen.xaml
     /// </summary>
     public partial class FixContactsScreen : UserControl
     {

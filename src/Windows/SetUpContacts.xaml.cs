@@ -12,7 +12,7 @@ using System.Windows.Interop;
 namespace SetUp.Windows
 {
     /// <summary>
-    /// Interaction logic for SetUpContacts.i.xaml
+    /// Interaction logic for SetUpContacts.xaml
     /// </summary>
     public  partial class SetUpContacts : UserControl
     {

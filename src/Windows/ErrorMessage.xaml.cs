@@ -3,7 +3,7 @@ using System.Windows;
 namespace SetUp.Windows
 {
     /// <summary>
-    /// Interaction logic for ErrrorMessage.xaml
+    /// Interaction logic for ErrorMessage.xaml
     /// </summary>
     public partial class ErrorMessage : Window
     {

@@ -10,7 +10,7 @@ using DataGridCell = System.Windows.Controls.DataGridCell;
 namespace SetUp.Windows.ImportItems
 {
   /// <summary>
-  /// Interaction logic for SetUpItemGridPage.i.xaml
+  /// Interaction logic for SetUpItemGridPage.xaml
   /// </summary>
   public partial class SetUpItemGridPage : UserControl
   {
