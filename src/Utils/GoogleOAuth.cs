@@ -58,8 +58,7 @@ namespace SetUp.Utils
             {
                 // Kept in a field because the later exchange needs this same request token.
                 this.requestToken = this.authSession.GetRequestToken();
-                String uri = this.authSession.GetUserAuthorizationUrlForToken(this.requestToken, this.callBackUrl);
-                return uri;
+                return this.authSession.GetUserAuthorizationUrlForToken(this.requestToken, this.callBackUrl);
             }
             catch (DevDefined.OAuth.Framework.OAuthException)
             {

@@ -125,8 +125,7 @@ namespace SetUp.Utils
         public static String UTF8ByteArrayToString(Byte[] characters)
         {
             UTF8Encoding encoding = new UTF8Encoding();
-            String constructedString = encoding.GetString(characters);
-            return constructedString;
+            return encoding.GetString(characters);
         }
     }
 }

@@ -118,7 +118,7 @@ namespace SetUp.Utils
                     {
                         // Stores and folders are excluded by display name, so the match depends on
                         // the names shown by the mail client.
-                        if (rStore.Name != "Public Folders")
+                        if (rStore.Name != Constants.PUBLIC_FOLDERS)
                         {
                             rFolders = rStore.IPMRootFolder.Folders;
                             if (rFolders != null && rFolders.Count > 0)
@@ -127,7 +127,7 @@ namespace SetUp.Utils
                                 {
                                     // These three top-level folders and everything beneath them
                                     // are not scanned.
-                                    if (givenRDOFolder.Name != "Sync Issues" && givenRDOFolder.Name != "Search Folders" && givenRDOFolder.Name != "Deleted Items")
+                                    if (givenRDOFolder.Name != Constants.SYNCH_ISSUES && givenRDOFolder.Name != Constants.SEARCH_FOLDERS && givenRDOFolder.Name != Constants.DELETED_ITEMS)
                                     {
                                         if (givenRDOFolder.DefaultItemType == (int)Outlook.OlItemType.olContactItem)
                                         {

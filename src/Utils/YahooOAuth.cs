@@ -72,8 +72,7 @@ namespace SetUp.Utils
                 // Kept in a field because the later exchange for an access token needs this same
                 // request token.
                 requestToken = authSession.GetRequestToken();
-                string authLink = authSession.GetUserAuthorizationUrlForToken(requestToken, callBackUrl);
-                return authLink;
+                return authSession.GetUserAuthorizationUrlForToken(requestToken, callBackUrl);
             }
             catch (OAuthException ) { }
             catch (Exception e) { }

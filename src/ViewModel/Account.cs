@@ -77,12 +77,11 @@ namespace SetUp.ViewModel
                         else
                             SetUpTasksWPFViewModel.Instance.RemoveCellFromBadAccountCellList(SetUpTasksWPFViewModel.Instance.PreviousAccountCellRowIndex);
                     }
-                    string tempValue = value;
                     // Colons are stripped and the result is cut to 31 characters. For example
                     // "Bank:Checking" is stored as "BankChecking". Because stripping happens after
                     // validation, the duplicate check sees the raw value rather than the stored
                     // one.
-                    var newValue = tempValue.Replace(":", "");
+                    var newValue = value.Replace(":", "");
                     if (newValue.Length > 31)
                     {
                         newValue = newValue.Substring(0, 31);

@@ -45,9 +45,8 @@ namespace SetUp.ViewModel
                 // A null assignment leaves the current accounts as they are; any other array
                 // replaces them all.
                 if (value == null) return;
-                Account[] toBeCopied = value;
                 _allAccounts.Clear();
-                foreach (Account a in toBeCopied)
+                foreach (Account a in value)
                 {
                     _allAccounts.Add(a);
                 }

@@ -40,9 +40,8 @@ namespace SetUp.ViewModel
                 // A null assignment keeps the existing contacts; any other array replaces them
                 // all.
                 if (value == null) return;
-                Contact[] toBeCopied = value;
                 emailContacts.Clear();
-                foreach (Contact c in toBeCopied)
+                foreach (Contact c in value)
                     emailContacts.Add(c);
             }
         }

@@ -371,10 +371,9 @@ namespace SetUp.ViewModel
                 if (value == null) {
                     return;
                 }
-                Item[] items = ((Item[])(value));
                 this._allItems.Clear();
-                for (int i = 0; (i < items.Length); i = (i + 1)) {
-                    this._allItems.Add(items[i]);
+                for (int i = 0; i < value.Length; i++) {
+                    this._allItems.Add(value[i]);
                 }
             }
         }

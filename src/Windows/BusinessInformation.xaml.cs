@@ -576,9 +576,7 @@ namespace SetUp.Windows
             {
                 for (int index = 0; index < dttblIndustryAccountList.Rows.Count; index++)
                 {
-                    object obj = dttblIndustryAccountList.Rows[index].ItemArray[4];
-                    bool temp = Convert.ToBoolean(obj);
-                    if (!temp)
+                    if (!Convert.ToBoolean(dttblIndustryAccountList.Rows[index].ItemArray[4]))
                     {
                         accounts.Add(Convert.ToInt32(dttblIndustryAccountList.Rows[index].ItemArray[0]));
                     }

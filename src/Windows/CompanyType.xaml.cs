@@ -26,15 +26,15 @@ namespace SetUp.Windows
 
         public void GetCompanyTypeInfo()
         {
-            rdbSoleProp.Content =Convert.ToString("Sole Proprietorship");
-            rdbPartnllb.Content = Convert.ToString("Partnership or LLP");
-            rdbllc.Content = Convert.ToString("Single-Member LLC (Form-1040)");
-            rdbllc2.Content = Convert.ToString("Multi-Member LLC (Form-1065)");
-            rdbCorp.Content = Convert.ToString("Corporation");
-            rdbScorp.Content = Convert.ToString("S Corporation");
-            rdbNonProfit.Content = Convert.ToString("Non-Profit");
-            rdbOther.Content = Convert.ToString("Other / None");
-            rdbllcHead.Content = Convert.ToString("LLC");
+            rdbSoleProp.Content = "Sole Proprietorship";
+            rdbPartnllb.Content = "Partnership or LLP";
+            rdbllc.Content = "Single-Member LLC (Form-1040)";
+            rdbllc2.Content = "Multi-Member LLC (Form-1065)";
+            rdbCorp.Content = "Corporation";
+            rdbScorp.Content = "S Corporation";
+            rdbNonProfit.Content = "Non-Profit";
+            rdbOther.Content = "Other / None";
+            rdbllcHead.Content = "LLC";
 
         }
         private void CompanyType_Loaded(object sender, RoutedEventArgs e)

@@ -24,12 +24,12 @@ namespace SetUp.Windows
 
         public void GetCompanyTypeInfo()
         {
-            rdbSoleProp.Content = Convert.ToString("Sole Proprietorship");
-            rdbPartnership.Content = Convert.ToString("Partnership");
-            rdbCorporation.Content = Convert.ToString("Corporation");
-            rdbNonProfit.Content = Convert.ToString("Non-Profit");
-            rdbCharity.Content = Convert.ToString("Charity");
-            rdbOther.Content = Convert.ToString("Other/None");
+            rdbSoleProp.Content = "Sole Proprietorship";
+            rdbPartnership.Content = "Partnership";
+            rdbCorporation.Content = "Corporation";
+            rdbNonProfit.Content = "Non-Profit";
+            rdbCharity.Content = "Charity";
+            rdbOther.Content = "Other/None";
         }
         private void CompanyType_Loaded(object sender, RoutedEventArgs e)
         {

@@ -24,11 +24,11 @@ namespace SetUp.Windows
 
         public void GetCompanyTypeInfo()
         {
-            rdbSoleTrader.Content = Convert.ToString("Sole Trader");
-            rdbPartnership.Content = Convert.ToString("Partnership");
-            rdbCompany.Content = Convert.ToString("Company - Limited liability or unlimited");
-            rdbNonProfit.Content = Convert.ToString("Non-Profit");
-            rdbOther.Content = Convert.ToString("Other/None");
+            rdbSoleTrader.Content = "Sole Trader";
+            rdbPartnership.Content = "Partnership";
+            rdbCompany.Content = "Company - Limited liability or unlimited";
+            rdbNonProfit.Content = "Non-Profit";
+            rdbOther.Content = "Other/None";
         }
         private void CompanyType_Loaded(object sender, RoutedEventArgs e)
         {

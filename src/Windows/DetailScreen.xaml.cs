@@ -315,7 +315,7 @@ namespace SetUp.Windows
                     // Each Industry element's inner XML is loaded as its own document. It must
                     // have a single ChartOfAccounts root with Name and Type attributes. Otherwise
                     // an exception is logged, and the table keeps only the rows added before it.
-                    string strChartChildInterviewXML = (string)((XmlNode)(IndustryList[iDisplayIndex])).InnerXml;
+                    string strChartChildInterviewXML = IndustryList[iDisplayIndex].InnerXml;
                     xmlChartInfo.LoadXml(strChartChildInterviewXML);
                     XmlNode ChartNode = xmlChartInfo.SelectSingleNode("ChartOfAccounts");
                     strCoAName = ChartNode.Attributes["Name"].Value;

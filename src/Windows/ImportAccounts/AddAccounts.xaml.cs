@@ -98,7 +98,7 @@ namespace SetUp.Windows.ImportAccounts
                         // A failed parse leaves num at 0, so text that cannot be parsed passes the
                         // limit check. Parsing uses en-US currency rules whatever the user's
                         // culture.
-                        double.TryParse(amountBox.Text.ToString(), NumberStyles.Currency, CultureInfo.GetCultureInfo("en-US"), out num);
+                        double.TryParse(amountBox.Text, NumberStyles.Currency, CultureInfo.GetCultureInfo("en-US"), out num);
                         // Only warns the user; the edit is not cancelled and the value stays.
                         if (num > openBalLimit)
                         {

@@ -70,7 +70,7 @@ namespace SetUp.Windows.ImportContacts
                 int maxProgress = 300;
                 // Integer division first: a Size of 250 gives 2 * 300 = 600, and any Size under
                 // 100 gives 0.
-                int val = ((int)(contactList.Size / 100)) * maxProgress;
+                int val = contactList.Size / 100 * maxProgress;
                 progressMessage.TimePerPercent = val;
 
                 // The worker is started from a dispatcher callback queued at Send priority. The
@@ -127,8 +127,7 @@ namespace SetUp.Windows.ImportContacts
         private String UTF8ByteArrayToString(Byte[] characters)
         {
             UTF8Encoding encoding = new UTF8Encoding();
-            String constructedString = encoding.GetString(characters);
-            return constructedString;
+            return encoding.GetString(characters);
         }
 
         /// <summary>
