@@ -276,32 +276,32 @@ namespace SetUp.Windows
                 string strParentAccountType = "";
                 bool bDefault = false;
                 string strAccountType = "";
-                int strParentAccountID = 0;
+                int iParentAccountID = 0;
                 int index = 0;
 
                 xmldocSamples.LoadXml(strInterviewXML);
                 if (!string.IsNullOrEmpty(strSelectedIndustry))
                 {
                     XmlNode StarterFile = xmldocSamples.SelectSingleNode("//AppDef/StarterFile[@ID='" + strSelectedIndustry + "']");
-                    DataTable dtt = new DataTable();
-                    dtt.Columns.Add("ID", typeof(Int32));
-                    dtt.Columns.Add("AccountName", typeof(String));
-                    dtt.Columns.Add("Type", typeof(String));
-                    dtt.Columns.Add("Group", typeof(String));
-                    dtt.Columns.Add("IsSelected", typeof(Boolean));
-                    dtt.Columns.Add("AccountType", typeof(String));
+                    DataTable dtAccount = new DataTable();
+                    dtAccount.Columns.Add("ID", typeof(Int32));
+                    dtAccount.Columns.Add("AccountName", typeof(String));
+                    dtAccount.Columns.Add("Type", typeof(String));
+                    dtAccount.Columns.Add("Group", typeof(String));
+                    dtAccount.Columns.Add("IsSelected", typeof(Boolean));
+                    dtAccount.Columns.Add("AccountType", typeof(String));
 
                     // Assumes the StarterFile node for strSelectedIndustry exists; if no node
                     // matches, StarterFile is null and the outer catch logs the error, leaving
                     // dttblIndustryAccountList as it was.
                     for (int idx = 0; idx < StarterFile.ChildNodes.Count; idx++)
                     {
-                        string strName = StarterFile.ChildNodes[idx].OuterXml;
+                        string strAccountXML = StarterFile.ChildNodes[idx].OuterXml;
                         try
                         {
                             // A child that fails to parse, such as a comment, is logged and
                             // skipped, so the previous child's account is not added again.
-                            xmldoc.LoadXml(strName);
+                            xmldoc.LoadXml(strAccountXML);
                         }
                         catch (Exception ex)
                         {
@@ -319,7 +319,7 @@ namespace SetUp.Windows
                             {
                                 strParentAccountName = Account.Attributes["Name"].Value;
                                 strParentAccountType = Account.Attributes["Type"].Value;
-                                strParentAccountID = Convert.ToInt32(Account.Attributes["ID"].Value);
+                                iParentAccountID = Convert.ToInt32(Account.Attributes["ID"].Value);
                                 strParentAccountGroup = Account.Attributes["Group"].Value;
                                 // A "core" account is marked selected; GetDefaultChartofAccounts
                                 // later collects only the rows that are not marked, so core
@@ -333,7 +333,7 @@ namespace SetUp.Windows
                                     bDefault = false;
                                 }
                                 strAccountType = GetAccountType(strParentAccountType);
-                                dtt.Rows.Add(strParentAccountID, strParentAccountName, strParentAccountType, strParentAccountGroup, bDefault, strAccountType);
+                                dtAccount.Rows.Add(iParentAccountID, strParentAccountName, strParentAccountType, strParentAccountGroup, bDefault, strAccountType);
                                 if (StarterFile.ChildNodes[idx].HasChildNodes)
                                 {
                                     for (int subIdx = 0; subIdx < StarterFile.ChildNodes[idx].ChildNodes.Count; subIdx++)
@@ -344,15 +344,15 @@ namespace SetUp.Windows
                                         {
                                             continue;
                                         }
-                                        string strSubAccountName = StarterFile.ChildNodes[idx].ChildNodes[subIdx].OuterXml;
-                                        xmldocSubAccounts.LoadXml(strSubAccountName);
+                                        string strSubAccountXML = StarterFile.ChildNodes[idx].ChildNodes[subIdx].OuterXml;
+                                        xmldocSubAccounts.LoadXml(strSubAccountXML);
                                         XmlNode SubAccount = xmldocSubAccounts.SelectSingleNode("SubAccount");
                                         // Three leading spaces indent sub-accounts under their
                                         // parent; the regrouping below adds two more to every row,
                                         // so a sub-account shows five spaces and a parent two.
                                         strParentAccountName = "   " + SubAccount.Attributes["Name"].Value;
                                         strParentAccountType = SubAccount.Attributes["Type"].Value;
-                                        strParentAccountID = Convert.ToInt32(SubAccount.Attributes["ID"].Value);
+                                        iParentAccountID = Convert.ToInt32(SubAccount.Attributes["ID"].Value);
                                         strParentAccountGroup = SubAccount.Attributes["Group"].Value;
                                         if (SubAccount.Attributes["Group"].Value == "core")
                                         {
@@ -363,7 +363,7 @@ namespace SetUp.Windows
                                             bDefault = false;
                                         }
                                         strAccountType = GetAccountType(strParentAccountType);
-                                        dtt.Rows.Add(strParentAccountID, strParentAccountName, strParentAccountType, strParentAccountGroup, bDefault, strAccountType);
+                                        dtAccount.Rows.Add(iParentAccountID, strParentAccountName, strParentAccountType, strParentAccountGroup, bDefault, strAccountType);
                                     }
                                 }
                             }
@@ -371,60 +371,60 @@ namespace SetUp.Windows
                     }
                     // Setting this sort affects only DefaultView; Select below uses no sort
                     // expression, so each type group keeps the row order from the XML.
-                    dtt.DefaultView.Sort = "Type ASC";
+                    dtAccount.DefaultView.Sort = "Type ASC";
                 dttblIndustryAccountList=new DataTable();
                 // Clone copies the columns but no rows, so the list starts empty each time and is
                 // refilled by type.
-                dttblIndustryAccountList = dtt.Clone();   
+                dttblIndustryAccountList = dtAccount.Clone();   
                 // Rows are regrouped in a fixed order: Income, CostofGoodsSold, Expense,
                 // OtherIncome, OtherExpense. Rows of any other Type, such as FixedAsset or
                 // OtherCurrentAsset, are left out of the industry list.
-                DataRow[] dataRows = dtt.Select("Type='Income'");
+                DataRow[] foundRowsIncome = dtAccount.Select("Type='Income'");
 
-                if (dataRows.Length > 0)
+                if (foundRowsIncome.Length > 0)
                 {
-                    for (index = 0; index < dataRows.Length; index++)
+                    for (index = 0; index < foundRowsIncome.Length; index++)
                     {
                         // Item positions match the columns declared above: 0 ID, 1 AccountName, 2
                         // Type, 3 Group, 4 IsSelected, 5 AccountType.
-                        dttblIndustryAccountList.Rows.Add(Convert.ToInt32(dataRows[index].ItemArray[0]), "  " + Convert.ToString(dataRows[index].ItemArray[1]), Convert.ToString(dataRows[index].ItemArray[2]), Convert.ToString(dataRows[index].ItemArray[3]), Convert.ToBoolean(dataRows[index].ItemArray[4]), Convert.ToString(dataRows[index].ItemArray[5]));
+                        dttblIndustryAccountList.Rows.Add(Convert.ToInt32(foundRowsIncome[index].ItemArray[0]), "  " + Convert.ToString(foundRowsIncome[index].ItemArray[1]), Convert.ToString(foundRowsIncome[index].ItemArray[2]), Convert.ToString(foundRowsIncome[index].ItemArray[3]), Convert.ToBoolean(foundRowsIncome[index].ItemArray[4]), Convert.ToString(foundRowsIncome[index].ItemArray[5]));
                     }
 
                 }
 
-                DataRow[] dataRows1 = dtt.Select("Type='CostofGoodsSold'");
-                if (dataRows1.Length > 0)
+                DataRow[] foundRowsCostofGoods = dtAccount.Select("Type='CostofGoodsSold'");
+                if (foundRowsCostofGoods.Length > 0)
                 {
-                    for (index = 0; index < dataRows1.Length; index++)
+                    for (index = 0; index < foundRowsCostofGoods.Length; index++)
                     {
-                        dttblIndustryAccountList.Rows.Add(Convert.ToInt32(dataRows1[index].ItemArray[0]), "  " + Convert.ToString(dataRows1[index].ItemArray[1]), Convert.ToString(dataRows1[index].ItemArray[2]), Convert.ToString(dataRows1[index].ItemArray[3]), Convert.ToBoolean(dataRows1[index].ItemArray[4]), Convert.ToString(dataRows1[index].ItemArray[5]));
+                        dttblIndustryAccountList.Rows.Add(Convert.ToInt32(foundRowsCostofGoods[index].ItemArray[0]), "  " + Convert.ToString(foundRowsCostofGoods[index].ItemArray[1]), Convert.ToString(foundRowsCostofGoods[index].ItemArray[2]), Convert.ToString(foundRowsCostofGoods[index].ItemArray[3]), Convert.ToBoolean(foundRowsCostofGoods[index].ItemArray[4]), Convert.ToString(foundRowsCostofGoods[index].ItemArray[5]));
                     }
                 }
-                DataRow[] dataRows2 = dtt.Select("Type='Expense'");
-                if (dataRows2.Length > 0)
+                DataRow[] foundRowsExpense = dtAccount.Select("Type='Expense'");
+                if (foundRowsExpense.Length > 0)
                 {
-                    for (index = 0; index < dataRows2.Length; index++)
+                    for (index = 0; index < foundRowsExpense.Length; index++)
                     {
-                        dttblIndustryAccountList.Rows.Add(Convert.ToInt32(dataRows2[index].ItemArray[0]), "  " + Convert.ToString(dataRows2[index].ItemArray[1]), Convert.ToString(dataRows2[index].ItemArray[2]), Convert.ToString(dataRows2[index].ItemArray[3]), Convert.ToBoolean(dataRows2[index].ItemArray[4]), Convert.ToString(dataRows2[index].ItemArray[5]));
+                        dttblIndustryAccountList.Rows.Add(Convert.ToInt32(foundRowsExpense[index].ItemArray[0]), "  " + Convert.ToString(foundRowsExpense[index].ItemArray[1]), Convert.ToString(foundRowsExpense[index].ItemArray[2]), Convert.ToString(foundRowsExpense[index].ItemArray[3]), Convert.ToBoolean(foundRowsExpense[index].ItemArray[4]), Convert.ToString(foundRowsExpense[index].ItemArray[5]));
                     }
                 }
 
-                DataRow[] dataRows3 = dtt.Select("Type='OtherIncome'");
-                if (dataRows3.Length > 0)
+                DataRow[] foundRowsOtherIncome = dtAccount.Select("Type='OtherIncome'");
+                if (foundRowsOtherIncome.Length > 0)
                 {
-                    for (index = 0; index < dataRows3.Length; index++)
+                    for (index = 0; index < foundRowsOtherIncome.Length; index++)
                     {
-                        dttblIndustryAccountList.Rows.Add(Convert.ToInt32(dataRows3[index].ItemArray[0]), "  " + Convert.ToString(dataRows3[index].ItemArray[1]), Convert.ToString(dataRows3[index].ItemArray[2]), Convert.ToString(dataRows3[index].ItemArray[3]), Convert.ToBoolean(dataRows3[index].ItemArray[4]), Convert.ToString(dataRows3[index].ItemArray[5]));
+                        dttblIndustryAccountList.Rows.Add(Convert.ToInt32(foundRowsOtherIncome[index].ItemArray[0]), "  " + Convert.ToString(foundRowsOtherIncome[index].ItemArray[1]), Convert.ToString(foundRowsOtherIncome[index].ItemArray[2]), Convert.ToString(foundRowsOtherIncome[index].ItemArray[3]), Convert.ToBoolean(foundRowsOtherIncome[index].ItemArray[4]), Convert.ToString(foundRowsOtherIncome[index].ItemArray[5]));
                     }
                     
                 }
 
-                DataRow[] dataRows4 = dtt.Select("Type='OtherExpense'");
-                if (dataRows4.Length > 0)
+                DataRow[] foundRowsOtherExpense = dtAccount.Select("Type='OtherExpense'");
+                if (foundRowsOtherExpense.Length > 0)
                 {
-                    for (index = 0; index < dataRows4.Length; index++)
+                    for (index = 0; index < foundRowsOtherExpense.Length; index++)
                     {
-                        dttblIndustryAccountList.Rows.Add(Convert.ToInt32(dataRows4[index].ItemArray[0]), "  " + Convert.ToString(dataRows4[index].ItemArray[1]), Convert.ToString(dataRows4[index].ItemArray[2]), Convert.ToString(dataRows4[index].ItemArray[3]), Convert.ToBoolean(dataRows4[index].ItemArray[4]), Convert.ToString(dataRows4[index].ItemArray[5]));
+                        dttblIndustryAccountList.Rows.Add(Convert.ToInt32(foundRowsOtherExpense[index].ItemArray[0]), "  " + Convert.ToString(foundRowsOtherExpense[index].ItemArray[1]), Convert.ToString(foundRowsOtherExpense[index].ItemArray[2]), Convert.ToString(foundRowsOtherExpense[index].ItemArray[3]), Convert.ToBoolean(foundRowsOtherExpense[index].ItemArray[4]), Convert.ToString(foundRowsOtherExpense[index].ItemArray[5]));
                     }
 
                 }

@@ -310,14 +310,14 @@ namespace SetUp.Windows
                     strIsSubIndustry = nodeListIndustries[i].Attributes["IsSubIndustry"].Value;
                     wordList.Add(strIndustry);
 
-                    String xmlbleed = nodeListIndustries[i].InnerXml;
+                    String strIndustryXML = nodeListIndustries[i].InnerXml;
                     // InnerXml must hold exactly one root element, or LoadXml throws.
-                    XMLDoc_Childnodes.LoadXml(xmlbleed);
+                    XMLDoc_Childnodes.LoadXml(strIndustryXML);
                     // Only the first ChartOfAccounts child is read. Its Name goes into the third
                     // column, which the rest of the dialog uses as the StarterFile ID.
-                    XmlNode nodeListChild = XMLDoc_Childnodes.SelectSingleNode("ChartOfAccounts");
-                    strChartAccount = nodeListChild.Attributes["Name"].Value;
-                    strChartAccountType = nodeListChild.Attributes["Type"].Value;
+                    XmlNode nodeChartOfAccounts = XMLDoc_Childnodes.SelectSingleNode("ChartOfAccounts");
+                    strChartAccount = nodeChartOfAccounts.Attributes["Name"].Value;
+                    strChartAccountType = nodeChartOfAccounts.Attributes["Type"].Value;
 
                     dt.Rows.Add(strIndustry, strIsSubIndustry, strChartAccount, strChartAccountType);
                 }
@@ -341,12 +341,12 @@ namespace SetUp.Windows
             {
                 XmlDocument m_XMLDoc = new XmlDocument();
                 m_XMLDoc.XmlResolver = null;
-                XmlDocument XMLDoc_Child1nodes = new XmlDocument();
-                XMLDoc_Child1nodes.XmlResolver = null;
-                XmlDocument XMLDoc_Child2nodes = new XmlDocument();
-                XMLDoc_Child2nodes.XmlResolver = null;
+                XmlDocument XMLDoc_Account = new XmlDocument();
+                XMLDoc_Account.XmlResolver = null;
+                XmlDocument XMLDoc_SubAccount = new XmlDocument();
+                XMLDoc_SubAccount.XmlResolver = null;
 
-                string strIndustry = "";
+                string strGroup = "";
                 string strChartAccount = "";
                 string strChartAccountType = "";
                 int accountId = 0;                
@@ -355,67 +355,67 @@ namespace SetUp.Windows
                 // The ID is placed inside single quotes in the XPath. If no StarterFile has that
                 // ID, the node is null, the loop below throws, and the outer catch leaves the
                 // accounts list showing its previous contents.
-                XmlNode nodeListStarterFile = m_XMLDoc.SelectSingleNode("//AppDef/StarterFile[@ID='" + strIndustryId + "']");
+                XmlNode nodeStarterFile = m_XMLDoc.SelectSingleNode("//AppDef/StarterFile[@ID='" + strIndustryId + "']");
                 DataTable dtAccount = new DataTable();
                 dtAccount.Columns.Add("ID", typeof(System.Int32));
                 dtAccount.Columns.Add("AccountName", typeof(System.String));
                 dtAccount.Columns.Add("Type", typeof(System.String));
                 dtAccount.Columns.Add("Group", typeof(System.String));
                
-                for (int i = 0; i < nodeListStarterFile.ChildNodes.Count; i++)
+                for (int i = 0; i < nodeStarterFile.ChildNodes.Count; i++)
                 {
-                    String xmlbleed;
-                    xmlbleed = nodeListStarterFile.ChildNodes[i].OuterXml;
+                    String strAccountXML;
+                    strAccountXML = nodeStarterFile.ChildNodes[i].OuterXml;
                     // A child that is not well-formed XML on its own (a comment or text node, for
                     // instance) is logged and skipped, so the previous account is not added again.
                     try
                     {
-                        XMLDoc_Child1nodes.LoadXml(xmlbleed);
+                        XMLDoc_Account.LoadXml(strAccountXML);
                     }
                     catch(Exception e)
                     {
                         ManagedCommon.Utils.Tracing.TraceMessage.Error("error occured at BindGridDataAccounts: " +e.ToString()); 
                         continue;
                     }
-                    XmlNode nodeListStarterFileChild = XMLDoc_Child1nodes.SelectSingleNode("Account");
+                    XmlNode nodeAccount = XMLDoc_Account.SelectSingleNode("Account");
                     // Only Account elements that carry a Group attribute are considered. Only the
                     // "core" group is shown, both for accounts and for their subaccounts.
-                    if (nodeListStarterFileChild != null && nodeListStarterFileChild.Attributes["Group"] != null)
+                    if (nodeAccount != null && nodeAccount.Attributes["Group"] != null)
                     {
-                        if (nodeListStarterFileChild.Attributes["Group"].Value == "core")
+                        if (nodeAccount.Attributes["Group"].Value == "core")
                         {
-                            strChartAccount = nodeListStarterFileChild.Attributes["Name"].Value;
-                            strChartAccountType = nodeListStarterFileChild.Attributes["Type"].Value;
-                            accountId = Convert.ToInt32(nodeListStarterFileChild.Attributes["ID"].Value);
-                            strIndustry = nodeListStarterFileChild.Attributes["Group"].Value;
-                            dtAccount.Rows.Add(accountId, strChartAccount, strChartAccountType,strIndustry);
+                            strChartAccount = nodeAccount.Attributes["Name"].Value;
+                            strChartAccountType = nodeAccount.Attributes["Type"].Value;
+                            accountId = Convert.ToInt32(nodeAccount.Attributes["ID"].Value);
+                            strGroup = nodeAccount.Attributes["Group"].Value;
+                            dtAccount.Rows.Add(accountId, strChartAccount, strChartAccountType,strGroup);
                         }
 
-                        if (nodeListStarterFile.ChildNodes[i].HasChildNodes)
+                        if (nodeStarterFile.ChildNodes[i].HasChildNodes)
                         {
-                            for (int j = 0; j < nodeListStarterFile.ChildNodes[i].ChildNodes.Count; j++)
+                            for (int j = 0; j < nodeStarterFile.ChildNodes[i].ChildNodes.Count; j++)
                             {
                                 // Only SubAccount children are read; a comment or any other
                                 // child is skipped.
-                                if (nodeListStarterFile.ChildNodes[i].ChildNodes[j].Name != "SubAccount")
+                                if (nodeStarterFile.ChildNodes[i].ChildNodes[j].Name != "SubAccount")
                                 {
                                     continue;
                                 }
-                                String xmlbleed1;
-                                xmlbleed1 = nodeListStarterFile.ChildNodes[i].ChildNodes[j].OuterXml;
-                                XMLDoc_Child2nodes.LoadXml(xmlbleed1);
-                                XmlNode nodeListStarterFileChilds = XMLDoc_Child2nodes.SelectSingleNode("SubAccount");
+                                String strSubAccountXML;
+                                strSubAccountXML = nodeStarterFile.ChildNodes[i].ChildNodes[j].OuterXml;
+                                XMLDoc_SubAccount.LoadXml(strSubAccountXML);
+                                XmlNode nodeSubAccount = XMLDoc_SubAccount.SelectSingleNode("SubAccount");
                                 // Every SubAccount is expected to carry a Group attribute.
-                                if (nodeListStarterFileChilds.Attributes["Group"].Value == "core")
+                                if (nodeSubAccount.Attributes["Group"].Value == "core")
                                 {
                                     // Three leading spaces mark a subaccount. The grouping below
                                     // adds two more, so a subaccount shows five spaces of indent
                                     // and a top-level account shows two.
-                                    strChartAccount = "   " + nodeListStarterFileChilds.Attributes["Name"].Value;
-                                    strChartAccountType = nodeListStarterFileChilds.Attributes["Type"].Value;
-                                    accountId = Convert.ToInt32(nodeListStarterFileChilds.Attributes["ID"].Value);
-                                    strIndustry = nodeListStarterFileChilds.Attributes["Group"].Value;
-                                    dtAccount.Rows.Add(accountId, strChartAccount, strChartAccountType, strIndustry);
+                                    strChartAccount = "   " + nodeSubAccount.Attributes["Name"].Value;
+                                    strChartAccountType = nodeSubAccount.Attributes["Type"].Value;
+                                    accountId = Convert.ToInt32(nodeSubAccount.Attributes["ID"].Value);
+                                    strGroup = nodeSubAccount.Attributes["Group"].Value;
+                                    dtAccount.Rows.Add(accountId, strChartAccount, strChartAccountType, strGroup);
                                 }
                             }
                         }
